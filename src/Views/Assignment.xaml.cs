@@ -1,0 +1,236 @@
+using Plugin.FilePicker;
+using System;
+using System.Collections.Generic;
+using TALVANIA.Models;
+using TALVANIA.Services;
+using Newtonsoft.Json;
+using System.Xml;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Assignment : ContentPage
+    {
+        BEAssignment obj;
+
+        public Assignment()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            try
+            {
+                List<BEAssignment> ls = GetAssignment();
+
+                lvAssignments.ItemsSource = ls;
+                BindingContext = ls;
+                // The spinner is hidden only on success. After an error it keeps running behind
+                // the alert.
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+
+        public List<BEAssignment> GetAssignment()
+        {
+
+            string info = "regNo=" + GlobalStudent.regNo + "&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
+            var obj2 = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("assignment_view", info), "root");
+            string xmlStr = obj2.InnerXml;
+
+            List<BEAssignment> ls = new List<BEAssignment>();
+            // Any response containing the text "error" produces an empty list rather than an
+            // exception.
+            if (!xmlStr.Contains("error"))
+            {
+                // Each pair of calls renames the next two occurrences of "output" (an opening and
+                // a closing tag) to subjectN, so every returned record can be looked up by its own
+                // name. Only the first 20 are renamed, so later records are never read.
+                for (int i = 0; i < 20; i++)
+                {
+                    string replace = "subject" + i;
+                    xmlStr = ReplaceFirst(xmlStr, "output", replace);
+                    xmlStr = ReplaceFirst(xmlStr, "output", replace);
+
+                }
+                xmlStr = @"<?xml version=""1.0""?>" + xmlStr;
+
+                // Stops at the first subjectN that yields no node list, so the records must be
+                // numbered without gaps.
+                for (int i = 0; i < 20; i++)
+                {
+                    XmlNodeList nl = DBHelper.ConvertStringToNodeList(xmlStr.Trim(), "subject" + i);
+
+                    if (nl == null)
+                        break;
+
+                    foreach (XmlNode node in nl)
+                    {
+                        BEAssignment obj = new BEAssignment();
+                        obj.assignmentID = node["assignmentID"].InnerText;
+                        obj.assignmentNo = node["assignmentNo"].InnerText;
+                        obj.fileName = node["fileName"].InnerText;
+                        obj.description = node["description"].InnerText;
+                        obj.deadline = node["deadline"].InnerText;
+                        obj.date = node["date"].InnerText;
+
+                        // Makes one more assignment_answer request for every assignment, so the
+                        // page loads with 1 + N requests.
+                        obj.BEAssignment_Submitted = GetAssignmentSubmitted(obj.assignmentID);
+
+                        // Compared by calendar day only, so an assignment stays open through the
+                        // whole deadline day and is locked from the next day. A deadline that
+                        // cannot be parsed throws, and OnAppearing then shows the message instead
+                        // of a list.
+                        if (Convert.ToDateTime(obj.deadline).Date >= Convert.ToDateTime(DateTime.Now).Date)
+                            obj.datepassed = false;
+                        else
+                            obj.datepassed = true;
+
+                        ls.Add(obj);
+                    }
+                }
+
+            }
+
+            return ls;
+        }
+
+        public BEAssignmentSubmitted GetAssignmentSubmitted(string assignmentID)
+        {
+            string info = "regNo=" + GlobalStudent.regNo + "&assignmentID=" + assignmentID;
+            var obj2 = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("assignment_answer", info), "root");
+            string xmlStr = obj2.InnerXml;
+
+            BEAssignmentSubmitted model = new BEAssignmentSubmitted();
+            bool istxt = xmlStr.Contains("error");
+            // Any "No" in the response is treated as not submitted. The model then carries only
+            // the assignment ID, which the Submit tap passes on.
+            bool isno = xmlStr.Contains("No");
+
+
+            if (!istxt && !isno)
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    string replace = "subject" + i;
+                    xmlStr = ReplaceFirst(xmlStr, "output", replace);
+                    xmlStr = ReplaceFirst(xmlStr, "output", replace);
+
+                }
+
+                xmlStr = @"<?xml version=""1.0""?>" + xmlStr;
+                // Only subject0 is read. If several nodes share it, the last one's values remain.
+                for (int i = 0; i < 1; i++)
+                {
+                    XmlNodeList nl = DBHelper.ConvertStringToNodeList(xmlStr.Trim(), "subject" + i);
+                    if (nl == null)
+                        break;
+
+                    foreach (XmlNode node in nl)
+                    {
+
+                        model.answerID = node["answerID"].InnerText;
+                        model.assignmentID = node["assignmentID"].InnerText;
+                        model.description = node["description"].InnerText;
+                        model.subjectName = node["subjectName"].InnerText;
+                        model.answer_date = node["answer_date"].InnerText;
+                        model.answer = node["answer"].InnerText;
+                        model.fileName = node["fileName"].InnerText;
+                        model.answer_status = node["answer_status"].InnerText;
+                        model.feedback = node["feedback"].InnerText;
+                        model.marks = node["marks"].InnerText;
+                        model.submitStatus = node["submitStatus"].InnerText;
+                    }
+                }
+            }
+            else
+            {
+                model.assignmentID = assignmentID;
+            }
+
+            return model;
+        }
+
+        private string ReplaceFirst(string text, string search, string replace)
+        {
+            int pos = text.IndexOf(search);
+            if (pos < 0)
+            {
+                return text;
+            }
+            return text.Substring(0, pos) + replace + text.Substring(pos + search.Length);
+        }
+
+        async void SubmitAssignment(object sender, EventArgs e)
+        {
+        }
+
+        void OnListItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            obj = (BEAssignment)e.SelectedItem;
+        }
+
+        async void OnSubmitlinkTapped(object sender, System.EventArgs e)
+        {
+            try
+            {
+
+                var label = ((Label)sender);
+                // These strings must match the Text values set by the XAML triggers, or the tap
+                // does nothing.
+                if (label.Text == "Submit")
+                {
+                    // The CommandParameter is the item's BEAssignment_Submitted, which always has
+                    // assignmentID set.
+                    var data = (BEAssignmentSubmitted)((TapGestureRecognizer)label.GestureRecognizers[0]).CommandParameter;
+                    await Navigation.PushAsync(new AssignmentSubmit(data.assignmentID.ToString()));
+
+                }
+                else if (label.Text == "View Assignment")
+                {
+                    var data = (BEAssignmentSubmitted)((TapGestureRecognizer)label.GestureRecognizers[0]).CommandParameter;
+                    await Navigation.PushAsync(new AssignmentView(data));
+
+                }
+                else if (label.Text == "Assignment Locked")
+                {
+                    DisplayAlert("Alert", "The Deadline has already crossed, you cannot upload the assignment.", "OK");
+                }
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+
+        [System.Obsolete]
+        private void OnlinkTapped(object sender, System.EventArgs e)
+        {
+            try
+            {
+                var label = ((Label)sender);
+                var path = ((TapGestureRecognizer)label.GestureRecognizers[0]).CommandParameter;
+                // fileName must be an absolute URI. Otherwise the Uri constructor throws and the
+                // message is shown.
+                Device.OpenUri(new Uri(path.ToString()));
+
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Plugin.FilePicker;
+using Plugin.FilePicker.Abstractions;
+using TALVANIA.Models;
+using System.Linq;
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AssignmentSubmit : ContentPage
+    {
+        FileData filedata = new FileData();
+        byte[] data;
+        string filename = "";
+        string g_assigmentID = "";
+        HttpClient httpClient = new HttpClient();
+        MultipartFormDataContent formData = new MultipartFormDataContent();
+
+        public AssignmentSubmit(string assignmentid)
+        {
+            InitializeComponent();
+            g_assigmentID = assignmentid;
+            btnSubmit.IsEnabled = false;
+        }
+
+        async void OnAttachFile(object sender, EventArgs e)
+        {
+            try
+            {
+                PickFileFromPhone();
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Picking File Error", ex.Message, "OK");
+            }
+        }
+
+        async void onSubmit(object sender, EventArgs e)
+        {
+            try
+            {
+                isloading.IsRunning = true;
+                isloading.IsVisible = true;
+                var baseUrl = "http://lms.university.example/api_assignment_file.php";
+                var request = await httpClient.PostAsync(baseUrl, formData);
+                lblPath.Text = await request.Content.ReadAsStringAsync();
+                if (lblPath.Text.Trim().Contains("success"))
+                {
+                    string parameter = "regNo=" + GlobalStudent.regNo + "&assignmentID=" + g_assigmentID + "&answer=" + Uri.EscapeDataString(txtDetails.Text ?? ""); ;
+                    string apiIP = "http://lms.university.example/api_assignment_insert?" + parameter;
+                    using (WebClient wc = new WebClient())
+                    {
+
+                        wc.Encoding = Encoding.UTF8;
+                        wc.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+                        wc.UploadString(apiIP, "");
+                    }
+
+
+                    isloading.IsRunning = false;
+                    isloading.IsVisible = false;
+                }
+                else
+                {
+                    DisplayAlert("Upload Fail Error", "Sorry,File Could not be uploaded. please try again", "OK");
+
+                }
+                await Navigation.PopAsync();
+
+
+
+            }
+            catch (Exception ex)
+            {
+
+                DisplayAlert("Upload To Server Error", ex.Message, "OK");
+
+            }
+
+        }
+
+
+        async void PickFileFromPhone()
+        {
+            try
+            {
+                String[] fileTypes = { "application/pdf" };
+                filedata = await CrossFilePicker.Current.PickFile(fileTypes);
+                data = filedata.DataArray;
+                filename = filedata.FileName;
+                lblPath.Text = filedata.FilePath;
+
+                ByteArrayContent fileContent = new ByteArrayContent(data.ToArray());
+                fileContent.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
+                {
+                    Name = "file",
+                    FileName = g_assigmentID + "-" + GlobalStudent.regNo + "-m.pdf",
+                };
+                formData.Add(fileContent);
+                btnSubmit.IsEnabled = true;
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Picking File Error", ex.Message, "OK");
+            }
+
+        }
+    }
+
+}

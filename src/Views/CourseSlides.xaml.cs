@@ -1,0 +1,95 @@
+using TALVANIA.Models;
+using TALVANIA.Services;
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CourseSlides : ContentPage
+    {
+        public CourseSlides()
+        {
+            InitializeComponent();
+        }
+        protected override void OnAppearing()
+        {
+
+            base.OnAppearing();
+            try
+            {
+
+                var meterials = GetMeterials();
+
+                lvStudyMeterials.ItemsSource = meterials;
+                this.isloading.IsRunning = false;
+                this.isloading.IsVisible = false;
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+        public List<BEStudyMeterial> GetMeterials()
+        {
+            string data = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
+
+            // The fileLocation element is removed before parsing. OnlinkTapped adds the same base
+            // address back when opening a file.
+            string meterialsRequestString = DBHelper.ExecuteWebServiceLink("materials_slides", data).Replace("<fileLocation>http://portal.example/study-files/</fileLocation>", "");
+            var meterials = new List<BEStudyMeterial>();
+            // A reply containing "error" anywhere yields an empty list.
+            if (!meterialsRequestString.Contains("error"))
+            {
+                for (int i = 0; i < 40; i++)
+                {
+                    // The service names entries by bare numbers such as <0>, which are not valid
+                    // XML element names, so they are renamed to subject0 through subject39 before
+                    // parsing. Entries numbered 40 or higher are never read.
+                    meterialsRequestString = meterialsRequestString.Replace("<" + i.ToString() + ">", "<subject" + i.ToString() + ">");
+                    meterialsRequestString = meterialsRequestString.Replace("</" + i.ToString() + ">", "</subject" + i.ToString() + ">");
+                }
+
+
+                for (int i = 0; i < 40; i++)
+                {
+                    var meterialsAsXmlNodeList = DBHelper.ConvertStringToNodeList(meterialsRequestString.Trim(), "subject" + i.ToString());
+
+                    // A null result ends the scan, so any entries after the first missing index
+                    // are skipped.
+                    if (meterialsAsXmlNodeList == null)
+                    {
+                        break;
+                    }
+                    foreach (XmlNode xnode in meterialsAsXmlNodeList)
+                    {
+                        var temp = new BEStudyMeterial();
+                        temp.date = xnode["date"].InnerText;
+                        temp.title = xnode["title"].InnerText;
+                        temp.fileName = xnode["fileName"].InnerText;
+                        meterials.Add(temp);
+                    }
+                }
+            }
+            return meterials;
+        }
+        [Obsolete]
+        void OnlinkTapped(object sender, EventArgs e)
+        {
+            try
+            {
+                var label = (Label)sender;
+                // CommandParameter is bound to fileName in the XAML.
+                string linkAdress = ((TapGestureRecognizer)label.GestureRecognizers[0]).CommandParameter.ToString();
+                Device.OpenUri(new Uri("http://portal.example//study-files//" + linkAdress));
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using TALVANIA.Models;
+using TALVANIA.Services;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TALVANIA.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class CourseVideos : ContentPage
+	{
+		public CourseVideos()
+		{
+			InitializeComponent();
+		}
+
+		protected override void OnAppearing()
+		{
+			base.OnAppearing();
+			try
+			{
+				List<BEStudyMeterial> list = GetMeterials();
+				lvStudyMeterials.ItemsSource = list;
+				isloading.IsRunning = false;
+				isloading.IsVisible = false;
+			}
+			catch (Exception error)
+			{
+				DisplayAlert("Alert", error.Message, "OK");
+			}
+		}
+
+		public List<BEStudyMeterial> GetMeterials()
+		{
+			string OperationParam = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
+			string Data = DBHelper.ExecuteWebServiceLink("materials_videos", OperationParam);
+			Data = Data.Replace("<fileLocation>http://lms.example/study-files/</fileLocation>", "");
+			List<BEStudyMeterial> thislist = new List<BEStudyMeterial>();
+			// Any "error" in the response, even inside a title, gives an empty list.
+			if (Data.Contains("error") == false)
+			{
+				for (int a = 0; a < 40; a++)
+				{
+					// XML element names cannot start with a digit, so tags <0>…<39> become
+					// <subject0>…<subject39> before parsing; higher numbers stay unchanged.
+					Data = Data.Replace("<" + a.ToString() + ">", "<subject" + a.ToString() + ">");
+					Data = Data.Replace("</" + a.ToString() + ">", "</subject" + a.ToString() + ">");
+				}
+				for (int a = 0; a < 40; a++)
+				{
+					XmlNodeList MyNodeSubject = DBHelper.ConvertStringToNodeList(Data.Trim(), "subject" + a.ToString());
+					// Scanning stops at the first index the helper returns null for, so later
+					// items after a gap are skipped.
+					if (MyNodeSubject == null)
+						break;
+					foreach (XmlNode sub in MyNodeSubject)
+					{
+						BEStudyMeterial obj = new BEStudyMeterial();
+						obj.date = sub["date"].InnerText;
+						obj.title = sub["title"].InnerText;
+						obj.fileName = sub["fileName"].InnerText;
+						thislist.Add(obj);
+					}//end foreach
+
+				}//end...for
+			}
+			return thislist;
+		}
+
+		[System.Obsolete]
+		async void OnlinkTapped(System.Object sender, System.EventArgs e)
+		{
+			try
+			{
+				// Relies on the tap recognizer being the label's first gesture recognizer.
+				string filename = ((TapGestureRecognizer)((Label)(sender)).GestureRecognizers[0]).CommandParameter.ToString();
+				string url = "";
+				
+				if(filename.Contains("http")==true)
+				{
+					url = filename;
+				}
+				else
+				{
+					url = "https://www.youtube.com/watch?v="+ filename;
+				}
+				Device.OpenUri(new Uri(url));
+			}
+			catch (System.Exception error)
+			{
+				DisplayAlert("Alert", error.Message, "OK");
+			}
+		}
+	}
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using TALVANIA.Models;
+using TALVANIA.Services;
+using System.Xml;
+
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CoursePolicy : ContentPage
+    {
+        public CoursePolicy()
+        {
+            InitializeComponent();
+        }
+        protected override void OnAppearing()
+        {
+
+            base.OnAppearing();
+            try
+            {
+                List<BEStudyMeterial> lstMeterials = GetMeterials();
+                lvStudyMeterials.ItemsSource = lstMeterials;
+                // The spinner is hidden only after a successful load.
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+
+        }
+
+        public List<BEStudyMeterial> GetMeterials()
+        {
+            string SubjectStr = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
+
+            string xmlStr = DBHelper.ExecuteWebServiceLink("materials_course_policy", SubjectStr);
+            xmlStr = xmlStr.Replace("<fileLocation>http://mis.campus.example/study-files/</fileLocation>", "");
+            List<BEStudyMeterial> lstMeterials = new List<BEStudyMeterial>();
+            // A response containing "error" anywhere yields an empty list rather than an
+            // exception.
+            if (!xmlStr.Contains("error"))
+            {
+                for (int l = 0; l < 40; l++)
+                {
+                    // Element names that are bare numbers are not valid XML, so tags <0> to <39>
+                    // become <subject0> to <subject39> before parsing; higher indexes stay
+                    // unparsed.
+                    xmlStr = xmlStr.Replace("<" + l.ToString() + ">", "<subject" + l.ToString() + ">");
+                    xmlStr = xmlStr.Replace("</" + l.ToString() + ">", "</subject" + l.ToString() + ">");
+                }
+                for (int j = 0; j < 40; j++)
+                {
+                    string strTagReplceKeyTitle = "subject" + j.ToString();
+                    XmlNodeList xnList = DBHelper.ConvertStringToNodeList(xmlStr.Trim(), strTagReplceKeyTitle);
+                    // The first index with no matching nodes ends the scan, so entries must be
+                    // numbered contiguously from 0.
+                    if (xnList != null)
+                    {
+                        foreach (XmlNode xn in xnList)
+                        {
+                            BEStudyMeterial objMeterial = new BEStudyMeterial();
+                            // Each entry needs date, title and fileName children; a missing one
+                            // throws, which OnAppearing shows as an alert.
+                            objMeterial.date = xn["date"].InnerText;
+                            objMeterial.title = xn["title"].InnerText;
+                            objMeterial.fileName = xn["fileName"].InnerText;
+                            lstMeterials.Add(objMeterial);
+                        }
+                    }
+                    else
+                        break;
+                }
+            }
+            return lstMeterials;
+        }
+
+        [Obsolete]
+        void OnlinkTapped(object sender, EventArgs e)
+        {
+            try
+            {
+                var label = sender as Label;
+                var tapGestureRecognizer = label.GestureRecognizers[0] as TapGestureRecognizer;
+                var FileName = tapGestureRecognizer.CommandParameter;
+                // The base location stripped from the response is prefixed here to the tapped file
+                // name.
+                Device.OpenUri(new Uri("http://mis.campus.example//study-files//" + FileName.ToString()));
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+    }
+}

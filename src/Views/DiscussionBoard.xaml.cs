@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using TALVANIA.Models;
+using TALVANIA.Services;
+using Newtonsoft.Json;
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DiscussionBoard : ContentPage
+    {
+        public DiscussionBoard()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            try
+            {
+                List<TALVANIA.Models.BEDiscussionBoard> DiscussionBoard = GetDiscussionBoard();
+                this.BindingContext = DiscussionBoard;
+                lvDiscussionBoard.ItemsSource = DiscussionBoard;
+                this.BindingContext = DiscussionBoard;
+                // The indicator is hidden only on success; after an exception it keeps running.
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
+
+
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+
+
+        private async void OnListItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            var selecteditem = (TALVANIA.Models.BEDiscussionBoard)e.SelectedItem;
+            var des = Convert.ToInt32(selecteditem?.gdbID);
+            if (selecteditem != null)
+            {
+                TALVANIA.Models.GlobalStudent.DiscussionBoard_Description = selecteditem.description;
+                TALVANIA.Models.GlobalStudent.DiscussionBoard_Tilte = selecteditem.title;
+                await Navigation.PushAsync(new DiscussionBoardComments(selecteditem));
+            }
+        }
+        public List<TALVANIA.Models.BEDiscussionBoard> GetDiscussionBoard()
+        {
+            string _requestParameter = "regNo=" + TALVANIA.Models.GlobalStudent.regNo + "&" + "classID=" + TALVANIA.Models.GlobalStudent.MySubject_classID + "&" + "subjectID=" + TALVANIA.Models.GlobalStudent.MySubject_subjectID + "&" + "empID=" + TALVANIA.Models.GlobalStudent.MySubject_empID;
+            string _result = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("gdb_topic", _requestParameter), "root").InnerXml;
+            List<TALVANIA.Models.BEDiscussionBoard> DiscussionBoard = new List<TALVANIA.Models.BEDiscussionBoard>();
+            // Any "error" text anywhere in the reply yields an empty list.
+            if (!_result.Contains("error"))
+            {
+                // Each "output" element has an opening and a closing tag, so two first-match
+                // replacements rename one element pair to a unique "subjectN" tag. Only the first
+                // 40 are renamed; any later ones keep "output" and are not read.
+                for (int x = 0; x < 40; x++)
+                {
+                    string _tagname = "subject" + x.ToString();
+                    _result = ReplaceFirst(_result, "output", _tagname);
+                    _result = ReplaceFirst(_result, "output", _tagname);
+                }
+
+                _result = "<?xml version=\"1.0\"?>" + _result;
+                _result = _result.Replace("?xml version=\"1.0\"?", "?xml version=\"1.0\" encoding=\"UTF - 8\"?");
+                // Order matters: "&amp;nbsp;" loses ";nbsp" here, then the remaining "&amp;" is
+                // removed below, leaving nothing.
+                _result = _result.Replace(";nbsp", "");
+                _result = _result.Replace("&amp;", "");
+
+                // Reads subject0 upward and stops at the first index with no node list.
+                for (int x = 0; x < 40; x++)
+                {
+                    var _nodeList = DBHelper.ConvertStringToNodeList(_result, "subject" + x.ToString());
+                    if (_nodeList == null) break;
+                    foreach (XmlNode _xnode in _nodeList)
+                    {
+                        BEDiscussionBoard _beStudentSubject = new BEDiscussionBoard();
+                        // All six child elements must exist; a missing one throws, which
+                        // OnAppearing shows as an alert.
+                        _beStudentSubject.gdbID = _xnode["gdbID"].InnerText;
+                        _beStudentSubject.empID = _xnode["empID"].InnerText;
+                        _beStudentSubject.startDate = _xnode["startDate"].InnerText;
+                        _beStudentSubject.endDate = _xnode["endDate"].InnerText;
+                        _beStudentSubject.title = _xnode["title"].InnerText;
+                        _beStudentSubject.description = _xnode["description"].InnerText;
+                        DiscussionBoard.Add(_beStudentSubject);
+                    }
+                }
+
+            }
+            return DiscussionBoard;
+        }
+
+        /// <summary>
+        /// Replaces only the first match, e.g. ("a output output", "output", "x") gives "a x
+        /// output"; text without a match is returned unchanged.
+        /// </summary>
+        private string ReplaceFirst(string text, string search, string replace)
+        {
+            int pos = text.IndexOf(search);
+            if (pos < 0)
+            {
+                return text;
+            }
+            return text.Substring(0, pos) + replace + text.Substring(pos + search.Length);
+        }
+    }
+}

@@ -1,0 +1,116 @@
+using TALVANIA.Models;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using TALVANIA.Services;
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DiscussionBoardComments : ContentPage
+    {
+        BEDiscussionBoard g_DiscussionBoard;
+        public DiscussionBoardComments(BEDiscussionBoard obj)
+        {
+            InitializeComponent();
+            g_DiscussionBoard = obj;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            try
+            {
+                // The web call runs on the UI thread and is repeated every time the page appears,
+                // including on the return from the add-comment page.
+                List<BEDiscussionBoardComments> list = GetBEDiscussionBoardComments();
+                lvDiscussionBoardComments.ItemsSource = list;
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
+            }
+            catch (Exception er)
+            {
+
+                DisplayAlert("Alert", er.Message, "OK");
+            }
+        }
+
+        async void OnAddCommentClicked(object sender, EventArgs e)
+        {
+            try
+            {
+                
+                await Navigation.PushAsync(new DiscussionBoardCommentsAdd(g_DiscussionBoard.gdbID));
+            
+            }
+            catch (Exception er)
+            {
+                await DisplayAlert("Alert", er.Message, "OK");
+            }
+        }
+
+        private List<BEDiscussionBoardComments> GetBEDiscussionBoardComments()
+        {
+            string par = "regNo=" + GlobalStudent.regNo + "&gdbID=" + g_DiscussionBoard.gdbID.ToString();
+
+            // The JSON reply is turned into XML under a "root" element. Any reply whose text
+            // contains "error", even inside a comment body, yields an empty list.
+            string strData = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("gdb_live", par), "root").InnerXml;
+
+            List<BEDiscussionBoardComments> ol = new List<BEDiscussionBoardComments>();
+            if (!strData.Contains("error"))
+            {
+                // Each pass renames the next two "output" tags (an opening and its closing tag) to
+                // "subject<i>", so the node-list lookup below can find each record. At most 40
+                // records are read; any beyond that keep the name "output" and are never listed.
+                for (int i = 0; i < 40; i++)
+                {
+                    string newstr = "subject" + i.ToString();
+                    strData = ReplaceFirst(strData, "output", newstr);
+                    strData = ReplaceFirst(strData, "output", newstr);
+                }
+                strData = "<?xml version=\"1.0\"?>" + strData;
+                strData = strData.Replace("?xml version=\"1.0\"?", "?xml version=\"1.0\" encoding=\"UTF - 8\"?");
+                strData = strData.Replace(";nbsp", "");
+                // This removes the escaped ampersand completely, so an "&" typed in a comment does
+                // not show in the list.
+                strData = strData.Replace("&amp;", "");
+                for (int i = 0; i < 40; i++)
+                {
+                    var send = DBHelper.ConvertStringToNodeList(strData, "subject" + i.ToString());
+                    // Stops at the first index that returns no node list, so the records must be
+                    // numbered without gaps.
+                    if (send == null)
+                        break;
+                    foreach (System.Xml.XmlNode node in send)
+                    {
+                        BEDiscussionBoardComments lo = new BEDiscussionBoardComments();
+                        // The indexer returns null for a missing child element, so a record
+                        // without any of these five fields throws here, and OnAppearing shows that
+                        // error as an alert.
+                        lo.description = node["description"].InnerText;
+                        lo.date = node["date"].InnerText;
+                        lo.userType = node["userType"].InnerText;
+                        lo.userID = node["userID"].InnerText;
+                        lo.userName = node["userName"].InnerText;
+                        ol.Add(lo);
+                    }
+                }
+            }
+            return ol;
+        }
+        string ReplaceFirst(string text, string search, string replace)
+        {
+            // IndexOf without a StringComparison uses the current culture.
+            int pos = text.IndexOf(search);
+            if (pos < 0)
+            {
+                return text;
+            }
+            return text.Substring(0, pos) + replace + text.Substring(pos + search.Length);
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Xml;
+using TALVANIA.Models;
+using TALVANIA.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Fee : ContentPage
+    {
+        public Fee()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing() 
+        {
+            base.OnAppearing();
+            try
+            {
+                List<BEFee> fee = new List<BEFee>();
+                fee = getFeebyAPI();
+
+                lvFees.ItemsSource = fee;
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+
+        public List<BEFee> getFeebyAPI()
+        {
+            string qryArgument = "regNo=" + GlobalStudent.regNo;
+            string result = DBHelper.ExecuteWebServiceLink("student_monthly_fee", qryArgument);
+
+            List<BEFee> feeList = new List<BEFee>();
+
+            // A response containing "error" anywhere returns an empty list rather than throwing.
+            if (!result.Contains("error"))
+            {
+                String convertString = result;
+
+                // XML element names cannot begin with a digit, so the numbered tags 0 to 39 are
+                // renamed before parsing. For example, <3> becomes <Fee3>. Higher numbers are left
+                // unchanged.
+                for (int j = 0; j < 40; j++)
+                {
+                    convertString = convertString.Replace("<" + j.ToString() + ">", "<Fee" + j.ToString() + ">");
+                    convertString = convertString.Replace("</" + j.ToString() + ">", "</Fee" + j.ToString() + ">");
+                }
+
+                for (int j = 0; j < 40; j++)
+                {
+                    // Reading stops at the first index whose node list is null, so no later index
+                    // is read.
+                    XmlNodeList list = DBHelper.ConvertStringToNodeList(convertString, "Fee" + j.ToString());
+
+                    if (list == null)
+                    {
+                        break;
+                    }
+
+                    foreach (XmlNode item in list)
+                    {
+                        BEFee fee = new BEFee();
+
+                        // If a voucher lacks any of these child elements, this throws. OnAppearing
+                        // catches it and shows the message in an alert.
+                        fee.feeMasterID = item["feeMasterID"].InnerText;
+                        fee.regNo = item["regNo"].InnerText;
+                        fee.feeDate = item["feeDate"].InnerText;
+                        fee.description = item["description"].InnerText;
+                        fee.month = item["month"].InnerText;
+                        fee.year = item["year"].InnerText;
+                        fee.sequence = item["sequence"].InnerText;
+
+                        feeList.Add(fee);
+                    }
+                }
+            }
+
+            return feeList;
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using TALVANIA.Models;
+using TALVANIA.Services;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Library : ContentPage
+    {
+        public Library()
+        {
+            InitializeComponent();
+        }
+        /// <summary>
+        /// This reloads on every appearance, blocking the UI thread, and hides the indicator only
+        /// on success.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            try
+            {
+                List<BELibrary> _item = GetLibrary();
+                lvLibrary.ItemsSource = _item;
+                this.BindingContext = _item;
+                isloading.IsRunning = false;
+                isloading.IsVisible= false;
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+
+        async void OnListItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+        }
+        public List<BELibrary> GetLibrary()
+        {
+
+            string requestString = "regNo=" + GlobalStudent.regNo;
+            string json = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("library", requestString), "root").InnerXml;
+            List<BELibrary> documentTypeList = new List<BELibrary>();
+
+            // Any "error" anywhere in the response, even inside a subject name, leaves the list
+            // empty.
+            if (!json.Contains("error"))
+            {
+                for (int i = 0; i < 40; i++)
+                {
+                    String newTrain = "subject" + i.ToString();
+                    // Each item arrives as an <output>…</output> pair, so two replacements rename
+                    // both its tags, e.g. the first becomes <subject0>…</subject0>. Only the first
+                    // 40 items are renamed and read.
+                    json = ReplaceFirst(json, "output", $"{newTrain}");
+                    json = ReplaceFirst(json, "output", $"{newTrain}");
+
+                }
+                json = "<?xml version=\"1.0\"?>" + json;
+                for (int i = 0; i < 40; i++)
+                {
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(json.Trim(), "subject" + i.ToString());
+                    // Reading stops at the first subject index with no node list.
+                    if (nodes == null)
+                        break;
+                    foreach (XmlNode node in nodes)
+                    {
+                        BELibrary obj = new BELibrary();
+                        // A missing child element throws here, which OnAppearing shows as an
+                        // alert.
+                        obj.fieldID = node["fieldID"].InnerText;
+                        obj.fieldName = node["fieldName"].InnerText;
+                        obj.total_books = node["total_books"].InnerText;
+                        documentTypeList.Add(obj);
+                    }
+                }
+            }
+
+
+
+            return documentTypeList;
+
+
+        }
+        private string ReplaceFirst(string text, string search, string replace)
+        {
+            int pos = text.IndexOf(search);
+            if (pos < 0)
+            {
+                return text;
+            }
+            return text.Substring(0, pos) + replace + text.Substring(pos + search.Length);
+        }
+
+        private async void OnbtnSearchByISBN(object sender, EventArgs e)
+        {
+            // Search mode 1 is title, 2 is ISBN and 3 is author.
+            await Navigation.PushAsync(new LibrarySearch(2, txtISBN.Text.Trim()));
+        }
+
+        private async void OnbtnSearchByTitle(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new LibrarySearch(1,txtTitle.Text));
+        }
+
+        private async void OnbtnSearchByAuthorName(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new LibrarySearch(3, txtAuthorName.Text));
+        }
+    }
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using TALVANIA.Models;
+using TALVANIA.Services;
+using Newtonsoft.Json;
+using Plugin.FilePicker.Abstractions;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LibrarySearch : ContentPage
+    {
+        int g_type;
+        string g_paramenter = "";
+        public LibrarySearch(int type, string paramenter)
+        {
+            InitializeComponent();
+            g_type = type;
+            g_paramenter = paramenter;
+
+
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            try
+            {
+                List<BEBook> list = GetBooks();
+                lvBooks.ItemsSource = list;
+                // The indicator is hidden only on success; after an exception it keeps spinning.
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
+
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+
+        public List<BEBook> GetBooks()
+        {
+            string mess = "";
+            string strQuery = "";
+            if (g_type == 1)
+            {
+                strQuery = "library_search_title";
+                mess = "regNo=" + GlobalStudent.regNo + "&title=" + g_paramenter;
+            }
+            else if (g_type == 2)
+            {
+                strQuery = "library_search_isbn";
+                mess = "regNo=" + GlobalStudent.regNo + "&isbn=" + g_paramenter;
+            }
+            else if (g_type == 3)
+            {
+                strQuery = "library_search_author";
+                mess = "regNo=" + GlobalStudent.regNo + "&author=" + g_paramenter;
+            }
+            else
+            {
+                // A type other than 1, 2 or 3 yields null, which leaves the list with no items.
+                return null;
+            }
+
+            string reply = DBHelper.ExecuteWebServiceLinkWithJson(strQuery, mess);
+            XmlNode node = JsonConvert.DeserializeXmlNode(reply, "root");
+            string result = node.InnerXml;
+            List<BEBook> lst = new List<BEBook>();
+            // Any reply whose XML text contains "error" anywhere produces an empty list, not an
+            // exception.
+            if (!(result.Contains("error")))
+            {
+                // The reply reuses the element name "output" for every group. Each pass renames
+                // the next two occurrences, taken to be one group's opening and closing tag, to
+                // subjectN. Only 40 groups are handled, and any beyond that keep the name "output"
+                // and are not read.
+                for (int i = 0; i < 40; i++)
+                {
+                    string name1 = "subject" + i;
+                    result = ReplaceFirst(result, "output", name1);
+                    result = ReplaceFirst(result, "output", name1);
+                }
+
+                // The declaration is prepended only after renaming, so it is the first text of the
+                // string that gets parsed.
+                result = "<?xml version=\"1.0\"?>" + result;
+
+                for (int i = 0; i < 40; i++)
+                {
+
+                    string name = "subject" + i;
+                    XmlNodeList listNodes = DBHelper.ConvertStringToNodeList(result.Trim(), name);
+                    // A null list means no later subjectN element exists, so the scan stops at the
+                    // first missing index.
+                    if (listNodes == null)
+                        break;
+                    foreach (XmlNode childNode in listNodes)
+                    {
+                        BEBook e = new BEBook();
+                        // Every child element must be present; a missing one throws and the whole
+                        // load fails into the alert in OnAppearing.
+                        e.bookID = childNode["bookID"].InnerText;
+                        e.title = childNode["title"].InnerText;
+                        e.authorName = childNode["authorName"].InnerText;
+                        e.isbn = childNode["isbn"].InnerText;
+                        e.fieldName = childNode["fieldName"].InnerText;
+                        e.fileName = childNode["fileName"].InnerText;
+                        lst.Add(e);
+                    }
+                }
+            }
+
+            return lst;
+
+
+        }
+        private string ReplaceFirst(string text, string search, string replace)
+        {
+            int pos = text.IndexOf(search);
+            if (pos < 0)
+            {
+                return text;
+            }
+            return text.Substring(0, pos) + replace + text.Substring(pos + search.Length);
+        }
+
+        [Obsolete]
+        void OnlinkTapped(object o, EventArgs e)
+        {
+
+            try
+            {
+                Label label = (Label)o;
+                TapGestureRecognizer tgr = (TapGestureRecognizer)label.GestureRecognizers[0];
+                // The tapped label's first gesture recognizer carries the bound fileName, which
+                // must form an absolute URI or the alert shows.
+                Device.OpenUri(new System.Uri(tgr.CommandParameter.ToString()));
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+
+        }
+    }
+}

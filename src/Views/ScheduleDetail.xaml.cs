@@ -1,0 +1,120 @@
+using TALVANIA.Models;
+using TALVANIA.Services;
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ScheduleDetail : ContentPage
+    {
+        string g_day;
+        public ScheduleDetail(string Day)
+        {
+            InitializeComponent();
+            g_day = Day;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            try
+            {
+                SetTitle();
+
+                var resultlist = GetSchedule();
+
+                // BindingContext is set twice to the same list; the ListView reads ItemsSource
+                // directly.
+                this.BindingContext = resultlist;
+                this.lvSchedule.ItemsSource = resultlist;
+                BindingContext = resultlist;
+
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+
+        public void SetTitle()
+        {
+            try
+            {
+                // Codes outside "1" to "6" leave the title at its XAML default.
+                switch (g_day)
+                {
+                    case "1": lblTitle.Text = "SATURDAY"; break;
+                    case "2": lblTitle.Text = "SUNDAY"; break;
+                    case "3": lblTitle.Text = "MONDAY"; break;
+                    case "4": lblTitle.Text = "TUESDAY"; break;
+                    case "5": lblTitle.Text = "WEDNESDAY"; break;
+                    case "6": lblTitle.Text = "THURSDAY"; break;
+                    default: break;
+                }
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+           
+        }
+
+        public List<BEDaySchedule> GetSchedule()
+        {
+            string parameters = "regNo=" + GlobalStudent.regNo + "&day=" + g_day;
+            string result = DBHelper.ExecuteWebServiceLink("class_schedule", parameters);
+
+            List<BEDaySchedule> arryScheduleDetail = new List<BEDaySchedule>();
+            string inner_xml = result;
+
+
+            //Error 검사
+            if (result.Contains("error") == false)
+            {
+
+                // The service returns elements named by bare digits, which are not legal XML
+                // names, so each <0>..</9> pair is renamed to subject0..subject9 before parsing.
+                // Only digits 0 to 9 are handled; a tenth class tag would stay unparseable.
+                for (int i = 0; i < 10; i++)
+                {
+                    String strtag = "subject" + i.ToString();
+                    inner_xml = inner_xml.Replace("<" + i.ToString() + ">", "<" + strtag + ">");
+                    inner_xml = inner_xml.Replace("</" + i.ToString() + ">", "</" + strtag + ">");
+                }
+
+                for (int i = 0; i < 10; i++)
+                {
+
+                    XmlNodeList nodeList = DBHelper.ConvertStringToNodeList(inner_xml.Trim(), "subject" + i.ToString());
+                    // A null list for one index stops the loop, so a gap in numbering drops every
+                    // later class.
+                    if (nodeList == null) break;
+
+                    foreach (XmlNode inner in nodeList)
+                    {
+                        BEDaySchedule items = new BEDaySchedule();
+                        // Each subject node must contain day, class_number, subjectName and
+                        // empName; a missing child makes the indexer return null and throws, which
+                        // OnAppearing shows as an alert.
+                        items.day = inner["day"].InnerText;
+                        items.class_number = inner["class_number"].InnerText;
+                        items.subjectName = inner["subjectName"].InnerText;
+                        items.empName = inner["empName"].InnerText;
+                        arryScheduleDetail.Add(items);
+                    }
+
+                }
+            }
+
+            return arryScheduleDetail;
+        }
+
+    }
+}

@@ -1,0 +1,118 @@
+using TALVANIA.Models;
+using TALVANIA.Services;
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using System.Xml.Serialization;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TALVANIA.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class StudyMeterials : ContentPage
+    {
+        public StudyMeterials()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            try
+            {
+                List<BEStudyMeterial> list = GetMeterials();
+                lvStudyMeterials.ItemsSource = list;
+
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Alert", ex.Message, "OK");
+            }
+        }
+
+        public List<BEStudyMeterial> GetMeterials()
+        {
+            string data = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" +
+                          GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
+
+
+            string x = DBHelper.ExecuteWebServiceLink("materials_study", data);
+
+            x = x.Replace("<fileLocation>http://mis.university.example/study-files/</fileLocation>", "");
+
+            List<BEStudyMeterial> li = new List<BEStudyMeterial>();
+            // A response containing "error" anywhere gives an empty list.
+            if (!x.Contains("error"))
+            {
+                // Only indices 0 to 39 are renamed; items numbered 40 or higher keep numeric tags.
+                for (int i = 0; i < 40; i++)
+                {
+                    string nodeName = "subject" + i.ToString();
+
+                    // XML element names cannot begin with a digit, so numbered tags such as <3>
+                    // become <subject3> before parsing.
+                    x = x.Replace("<" + i.ToString() + ">", "<" + nodeName + ">");
+                    x = x.Replace("</" + i.ToString() + ">", "</" + nodeName + ">");
+                }
+
+
+
+                for (int i = 0; i < 40; i++)
+                {
+                    XmlNodeList list = DBHelper.ConvertStringToNodeList(x.Trim(), "subject" + i.ToString());
+                    // Reading stops at the first index that yields no node list, so numbering must
+                    // run without gaps.
+                    if (list == null)
+                        break;
+
+                    foreach (XmlNode node in list)
+                    {
+                        BEStudyMeterial stu = new BEStudyMeterial();
+                        // Each item needs date, title and fileName children; a missing one throws,
+                        // and OnAppearing shows it in an alert.
+                        stu.date = node["date"].InnerText;
+                        stu.title = node["title"].InnerText;
+                        stu.fileName = node["fileName"].InnerText;
+                        li.Add(stu);
+                    }
+                }
+
+            }
+
+            return li;
+        }
+
+
+        [Obsolete]
+        void OnlinkTapped(object sender, EventArgs e)
+        {
+
+            try
+            {
+
+
+                Label ab = (Label)sender;
+                // CommandParameter holds the item's fileName, bound on the label's first
+                // recognizer.
+                string fileName = ((TapGestureRecognizer)ab.GestureRecognizers[0]).CommandParameter.ToString();
+
+
+                string link = "http://mis.university.example//study-files//" + fileName;
+                Device.OpenUri(new Uri(link));
+
+
+            }
+            catch(Exception ex)
+            {
+                throw ex;
+            }
+        }
+           
+    }
+
+}

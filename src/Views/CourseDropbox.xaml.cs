@@ -1,4 +1,3 @@
-using TALVANIA.Interfaces;
 using TALVANIA.Models;
 using TALVANIA.Services;
 using System;

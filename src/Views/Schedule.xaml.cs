@@ -2,7 +2,6 @@ using System;
 
 namespace TALVANIA.Views
 {
-  [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\Schedule.xaml")]
   [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
   public partial class Schedule : global::Xamarin.Forms.ContentPage
 	{

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+// The app keeps its state in statics (GlobalStudent, Application.Current), so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace StudentPortal.Tests
+{
+    /// <summary>
+    /// Drives the app through the phone stand-in, from new App(), against the school server
+    /// replacement started once on a free loopback port.
+    /// </summary>
+    static class PhoneSession
+    {
+        static readonly Lazy<string> server = new Lazy<string>(() =>
+        {
+            var app = SchoolServer.Server.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            app.StartAsync().GetAwaiter().GetResult();
+            return app.Urls.First();
+        });
+
+        /// <summary>Types the commands (and file-picker answers), one a line; returns all the phone printed.</summary>
+        public static string Run(params string[] lines)
+        {
+            var input = Console.In;
+            var output = Console.Out;
+            var screen = new StringWriter();
+            try
+            {
+                Console.SetIn(new StringReader(string.Join("\n", lines.Append("quit")) + "\n"));
+                Console.SetOut(screen);
+                int code = Phone.Program.Main(new[] { server.Value });
+                Assert.True(code == 0, screen.ToString());
+            }
+            finally
+            {
+                Console.SetIn(input);
+                Console.SetOut(output);
+            }
+            return screen.ToString();
+        }
+
+        /// <summary>Signs in as the given seeded student, then types the commands.</summary>
+        public static string SignedIn(string user, string password, params string[] lines) =>
+            Run(new[] { "type txtUserName " + user, "type txtPassword " + password, "tap Login" }.Concat(lines).ToArray());
+
+        /// <summary>The last page printed: from its last "== " header to the end.</summary>
+        public static string LastPage(string screen) => screen.Substring(screen.LastIndexOf("== ", StringComparison.Ordinal));
+    }
+}

@@ -58,7 +58,7 @@ namespace Phone
             return new MemoryStream(bytes);
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("the phone stand-in has no isolated storage");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new PhoneStorage();
 
         // The phone's browser: the address is shown instead of opened.
         public void OpenUriAction(Uri uri) => Console.WriteLine("OPEN " + uri.OriginalString);
@@ -82,6 +82,26 @@ namespace Phone
             public override Size ScaledScreenSize => new Size(360, 640);
 
             public override double ScalingFactor => 2;
+        }
+
+        /// <summary>The app's own storage: a folder under this machine's temporary folder.</summary>
+        class PhoneStorage : IIsolatedStorageFile
+        {
+            static readonly string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "phone-storage")).FullName;
+
+            static string Full(string path) => Path.Combine(root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
         class PhoneTicker : Ticker

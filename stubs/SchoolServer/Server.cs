@@ -47,9 +47,65 @@ namespace SchoolServer
                         return Xml(Table("students").Where(s => Text(s, "userName") == Query(request, "userName") && Text(s, "password") == Query(request, "password")), StudentFields);
                     case "notice_board":
                         return Json(Table("notices").Where(n => Text(n, "regNo") == regNo), "title", "description", "date");
+                    case "student_info":
+                        return Xml(Table("students").Where(s => Text(s, "regNo") == regNo), StudentFields);
+                    case "student_monthly_fee":
+                        return Xml(Table("fees").Where(f => Text(f, "regNo") == regNo), "feeMasterID", "regNo", "feeDate", "description", "month", "year", "sequence");
+                    case "class_schedule":
+                        string classID = Student(regNo) is JsonObject student ? Text(student, "classID") : null;
+                        return Xml(Table("schedule").Where(c => Text(c, "classID") == classID && Text(c, "day") == Query(request, "day")), "day", "class_number", "subjectName", "empName");
+                    case "library":
+                        var fields = Table("fields").Select(f => new JsonObject
+                        {
+                            ["fieldID"] = Text(f, "fieldID"),
+                            ["fieldName"] = Text(f, "fieldName"),
+                            ["total_books"] = Table("books").Count(b => Text(b, "fieldID") == Text(f, "fieldID")).ToString(),
+                        });
+                        return Json(fields, "fieldID", "fieldName", "total_books");
+                    case "library_search_title":
+                        return Books("title", Query(request, "title"));
+                    case "library_search_isbn":
+                        return Books("isbn", Query(request, "isbn"));
+                    case "library_search_author":
+                        return Books("authorName", Query(request, "author"));
+                    case "complaint_view":
+                        return Xml(Table("complaints").Where(c => Text(c, "regNo") == regNo), "regNo", "complaint_date", "complaint_details", "complaint_status", "response_date", "response");
+                    case "complaint_insert":
+                        return Insert("complaints", Student(regNo) != null && Query(request, "details").Trim() != "", new JsonObject
+                        {
+                            ["regNo"] = regNo, ["complaint_date"] = Today, ["complaint_details"] = Query(request, "details"),
+                            ["complaint_status"] = "Pending", ["response_date"] = "", ["response"] = "",
+                        });
+                    case "faq":
+                        return Xml(Table("faqs"), "faqID", "question", "answer");
                 }
             }
             return Results.NotFound();
+        }
+
+        static string Today => DateTime.Today.ToString("yyyy-MM-dd");
+
+        JsonObject Student(string regNo) => Table("students").FirstOrDefault(s => Text(s, "regNo") == regNo);
+
+        /// <summary>The books whose field (title, isbn or authorName) contains the typed text, any case.</summary>
+        IResult Books(string field, string text)
+        {
+            var books = Table("books").Where(b => Text(b, field).Contains(text.Trim(), StringComparison.OrdinalIgnoreCase)).Select(b =>
+            {
+                var book = b.DeepClone().AsObject();
+                book["fieldName"] = Text(Table("fields").First(f => Text(f, "fieldID") == Text(b, "fieldID")), "fieldName");
+                return book;
+            });
+            return Json(books, "bookID", "title", "authorName", "isbn", "fieldName", "fileName");
+        }
+
+        /// <summary>Stores a new record when the request is valid; the reply says success or error.</summary>
+        IResult Insert(string table, bool valid, JsonObject record)
+        {
+            if (!valid)
+                return Results.Text("<root><error>the record was not stored</error></root>", "text/xml");
+            data[table].AsArray().Add(record);
+            return Results.Text("<root><result>success</result></root>", "text/xml");
         }
 
         static readonly string[] StudentFields = { "kankorStudentID", "regNo", "studentName", "fatherName", "grandFatherName", "contact", "email", "tazkera", "dateOfBirth", "picture", "gender", "programID", "programName", "batchID", "shift", "section", "semester" };

@@ -46,6 +46,9 @@ namespace StudentPortal.Tests
         public static string SignedIn(string user, string password, params string[] lines) =>
             Run(new[] { "type txtUserName " + user, "type txtPassword " + password, "tap Login" }.Concat(lines).ToArray());
 
+        /// <summary>Every page printed whose header starts with the given text, in order.</summary>
+        public static string[] Pages(string screen, string header) => screen.Split("== ").Where(p => p.StartsWith(header)).ToArray();
+
         /// <summary>The last page printed: from its last "== " header to the end.</summary>
         public static string LastPage(string screen) => screen.Substring(screen.LastIndexOf("== ", StringComparison.Ordinal));
     }

@@ -55,7 +55,8 @@ namespace Phone
             catch (Exception ex)
             {
                 // An unhandled exception ends the app, as it would on the phone.
-                Console.WriteLine("APP ENDED " + ex.GetType().Name + ": " + ex.Message); Console.Error.WriteLine(ex);
+                Console.WriteLine("APP ENDED " + ex.GetType().Name + ": " + ex.Message);
+                Console.Error.WriteLine(ex);
                 return 1;
             }
             finally

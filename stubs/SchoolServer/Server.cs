@@ -74,8 +74,7 @@ namespace SchoolServer
                     case "student_monthly_fee":
                         return Xml(Table("fees").Where(f => Text(f, "regNo") == regNo), "feeMasterID", "regNo", "feeDate", "description", "month", "year", "sequence");
                     case "class_schedule":
-                        string classID = Student(regNo) is JsonObject student ? Text(student, "classID") : null;
-                        return Xml(Table("schedule").Where(c => Text(c, "classID") == classID && Text(c, "day") == Query(request, "day")), "day", "class_number", "subjectName", "empName");
+                        return Xml(InClass("schedule", regNo).Where(c => Text(c, "day") == Query(request, "day")), "day", "class_number", "subjectName", "empName");
                     case "library":
                         var fields = Table("fields").Select(f => new JsonObject
                         {
@@ -101,8 +100,7 @@ namespace SchoolServer
                     case "faq":
                         return Xml(Table("faqs"), "faqID", "question", "answer");
                     case "subject_info":
-                        string studentClass = Student(regNo) is JsonObject enrolled ? Text(enrolled, "classID") : null;
-                        return Json(Table("subjects").Where(c => Text(c, "classID") == studentClass), "subjectID", "subjectName", "empID", "empName", "classID");
+                        return Json(InClass("subjects", regNo), "subjectID", "subjectName", "empID", "empName", "classID");
                     case "subject_contents":
                         return Json(Table("subjects").Where(c => Text(c, "subjectID") == subjectID), "subjectID", "subjectName", "subjectCode", "creditHours", "subjectContents");
                     case "assignment_view":
@@ -155,6 +153,13 @@ namespace SchoolServer
         static string Today => DateTime.Today.ToString("yyyy-MM-dd");
 
         JsonObject Student(string regNo) => Table("students").FirstOrDefault(s => Text(s, "regNo") == regNo);
+
+        /// <summary>The records of a table that belong to the student's class; none for an unknown regNo.</summary>
+        IEnumerable<JsonObject> InClass(string table, string regNo)
+        {
+            string classID = Student(regNo) is JsonObject student ? Text(student, "classID") : null;
+            return Table(table).Where(r => Text(r, "classID") == classID);
+        }
 
         /// <summary>The books whose field (title, isbn or authorName) contains the typed text, any case.</summary>
         IResult Books(string field, string text)

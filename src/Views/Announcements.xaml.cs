@@ -7,6 +7,7 @@ using TALVANIA.Services;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 namespace TALVANIA.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -16,23 +17,23 @@ namespace TALVANIA.Views
         {
             InitializeComponent();
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
-                List<BEAnnouncement> AnnouncementList = GetAnnouncementsByAPI();
+                List<BEAnnouncement> AnnouncementList = await Task.Run(() => GetAnnouncementsByAPI());
 
                 lvAnnouncement.ItemsSource = AnnouncementList;
                 this.BindingContext = AnnouncementList;
-                // The spinner is hidden only after a successful load. After an exception it keeps
-                // running.
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
 
         }
@@ -73,18 +74,17 @@ namespace TALVANIA.Views
             for (int i = 0; i < 40; i++)
             {
                 var subject = "subject" + i.ToString();
-                StringAsXml = ReplaceFirst(StringAsXml, "output", subject);
-                StringAsXml = ReplaceFirst(StringAsXml, "output", subject);
+                StringAsXml = ReplaceFirst(StringAsXml, "<output>", "<" + subject + ">");
+                StringAsXml = ReplaceFirst(StringAsXml, "</output>", "</" + subject + ">");
             }
 
             StringAsXml = "<?xml version=\"1.0\"?>" + StringAsXml;
             var announcementList = new List<BEAnnouncement>();
             StringAsXml = StringAsXml.Replace("?xml version=\"1.0\"?", "?xml version=\"1.0\" encoding=\"UTF - 8\"?");
-            StringAsXml = StringAsXml.Replace(";nbsp", "");
-            StringAsXml = StringAsXml.Replace("&amp;", "");
+            StringAsXml = StringAsXml.Replace("&amp;nbsp;", "");
 
-            // If the text contains "error" anywhere, the list comes back empty.
-            if (!StringAsXml.Contains("error"))
+            // If the reply holds an <error> element, the list comes back empty.
+            if (!StringAsXml.Contains("<error>"))
             {
                 for (int i = 0; i < 40; i++)
                 {

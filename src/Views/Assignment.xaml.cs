@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -20,24 +21,24 @@ namespace TALVANIA.Views
             InitializeComponent();
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
 
             try
             {
-                List<BEAssignment> ls = GetAssignment();
+                List<BEAssignment> ls = await Task.Run(() => GetAssignment());
 
                 lvAssignments.ItemsSource = ls;
                 BindingContext = ls;
-                // The spinner is hidden only on success. After an error it keeps running behind
-                // the alert.
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -49,18 +50,17 @@ namespace TALVANIA.Views
             string xmlStr = obj2.InnerXml;
 
             List<BEAssignment> ls = new List<BEAssignment>();
-            // Any response containing the text "error" produces an empty list rather than an
-            // exception.
-            if (!xmlStr.Contains("error"))
+            // A reply holding an <error> element produces an empty list rather than an exception.
+            if (!xmlStr.Contains("<error>"))
             {
-                // Each pair of calls renames the next two occurrences of "output" (an opening and
-                // a closing tag) to subjectN, so every returned record can be looked up by its own
+                // Each pair of calls renames the next <output> opening tag and its closing tag
+                // to subjectN, so every returned record can be looked up by its own
                 // name. Only the first 20 are renamed, so later records are never read.
                 for (int i = 0; i < 20; i++)
                 {
                     string replace = "subject" + i;
-                    xmlStr = ReplaceFirst(xmlStr, "output", replace);
-                    xmlStr = ReplaceFirst(xmlStr, "output", replace);
+                    xmlStr = ReplaceFirst(xmlStr, "<output>", "<" + replace + ">");
+                    xmlStr = ReplaceFirst(xmlStr, "</output>", "</" + replace + ">");
 
                 }
                 xmlStr = @"<?xml version=""1.0""?>" + xmlStr;
@@ -113,10 +113,10 @@ namespace TALVANIA.Views
             string xmlStr = obj2.InnerXml;
 
             BEAssignmentSubmitted model = new BEAssignmentSubmitted();
-            bool istxt = xmlStr.Contains("error");
-            // Any "No" in the response is treated as not submitted. The model then carries only
+            bool istxt = xmlStr.Contains("<error>");
+            // A submitStatus of "No" is treated as not submitted. The model then carries only
             // the assignment ID, which the Submit tap passes on.
-            bool isno = xmlStr.Contains("No");
+            bool isno = xmlStr.Contains("<submitStatus>No</submitStatus>");
 
 
             if (!istxt && !isno)
@@ -124,8 +124,8 @@ namespace TALVANIA.Views
                 for (int i = 0; i < 2; i++)
                 {
                     string replace = "subject" + i;
-                    xmlStr = ReplaceFirst(xmlStr, "output", replace);
-                    xmlStr = ReplaceFirst(xmlStr, "output", replace);
+                    xmlStr = ReplaceFirst(xmlStr, "<output>", "<" + replace + ">");
+                    xmlStr = ReplaceFirst(xmlStr, "</output>", "</" + replace + ">");
 
                 }
 

@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.FilePicker;
@@ -60,19 +61,20 @@ namespace TALVANIA.Views
 
                         wc.Encoding = Encoding.UTF8;
                         wc.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-                        wc.UploadString(apiIP, "");
+                        await Task.Run(() => wc.UploadString(apiIP, ""));
                     }
 
 
                     isloading.IsRunning = false;
                     isloading.IsVisible = false;
+                    await Navigation.PopAsync();
                 }
                 else
                 {
                     DisplayAlert("Upload Fail Error", "Sorry,File Could not be uploaded. please try again", "OK");
-
+                    isloading.IsRunning = false;
+                    isloading.IsVisible = false;
                 }
-                await Navigation.PopAsync();
 
 
 
@@ -81,6 +83,8 @@ namespace TALVANIA.Views
             {
 
                 DisplayAlert("Upload To Server Error", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
 
             }
 
@@ -103,6 +107,7 @@ namespace TALVANIA.Views
                     Name = "file",
                     FileName = g_assigmentID + "-" + GlobalStudent.regNo + "-m.pdf",
                 };
+                formData = new MultipartFormDataContent();
                 formData.Add(fileContent);
                 btnSubmit.IsEnabled = true;
             }

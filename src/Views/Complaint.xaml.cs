@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -15,14 +16,13 @@ namespace TALVANIA.Views
         {
             InitializeComponent();
         }
-         protected override void OnAppearing()
+         protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
-                // This runs on every appearance. If it throws, the loading indicator keeps
-                // spinning.
-                var itemData = GetComplaint();
+                // This runs on every appearance.
+                var itemData = await Task.Run(() => GetComplaint());
                 BindingContext = itemData;
                 lvCompaint.ItemsSource = itemData;
                 BindingContext = itemData;
@@ -32,6 +32,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
         public List<BEComplaint> GetComplaint()
@@ -40,9 +42,8 @@ namespace TALVANIA.Views
             string xmlString = DBHelper.ExecuteWebServiceLink("complaint_view", str);
             xmlString = xmlString.Replace("<fileLocation>http://files.example/study-files/</fileLocation>", "");
             List<BEComplaint> listCourse = new List<BEComplaint>();
-            // If the text "error" appears anywhere in the response, even inside a complaint, the
-            // list comes back empty.
-            if (!xmlString.Contains("error"))
+            // If the reply holds an <error> element, the list comes back empty.
+            if (!xmlString.Contains("<error>"))
             {
                 // Element names cannot start with a digit in XML, so numeric tags are renamed
                 // before parsing, e.g. "<3>…</3>" becomes "<subject3>…</subject3>". Only tags 0 to

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TALVANIA.Services;
@@ -21,13 +22,16 @@ namespace TALVANIA.Views
             try
             {
                 
-                string postdata = String.Format("regNo={0}&details={1}", GlobalStudent.regNo, txtComplaint.Text);
+                string postdata = String.Format("regNo={0}&details={1}", GlobalStudent.regNo, Uri.EscapeDataString(txtComplaint.Text));
 
-                DBHelper.ExecuteWebServiceLink("complaint_insert", postdata);
+                string reply = await Task.Run(() => DBHelper.ExecuteWebServiceLink("complaint_insert", postdata));
 
-                // Reached only if the insert call returns without throwing, so on failure the page
-                // stays open and the typed text is kept.
-                await Navigation.PopAsync();
+                // Pops only when the insert call returns without an <error> element, so on failure
+                // the page stays open and the typed text is kept.
+                if (!reply.Contains("<error>"))
+                    await Navigation.PopAsync();
+                else
+                    _ = DisplayAlert("Alert", "Sorry, the complaint could not be saved. please try again", "OK");
             }
             catch (Exception ex)
             {

@@ -7,6 +7,7 @@ using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
 using TALVANIA.Views;
 using System.Xml;
+using System.Threading.Tasks;
 namespace TALVANIA.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -16,20 +17,21 @@ namespace TALVANIA.Views
         {
             InitializeComponent();
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {             
-                List<BEStudyMeterial> oStudyMeterials = GetMeterials();
+                List<BEStudyMeterial> oStudyMeterials = await Task.Run(() => GetMeterials());
                 lvStudyMeterials.ItemsSource = oStudyMeterials;
-                // The indicator is hidden only after a successful load.
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
         public List<BEStudyMeterial> GetMeterials()
@@ -39,8 +41,8 @@ namespace TALVANIA.Views
             // The base location is dropped here and added back when a link is tapped.
             ExecuteWebServiceLink = ExecuteWebServiceLink.Replace("<fileLocation>http://mis.campus.example/study-files/</fileLocation>", "");
             List<BEStudyMeterial> oStudyMeterials = new List<BEStudyMeterial>();
-            // A response containing "error" anywhere yields an empty list.
-            if (!ExecuteWebServiceLink.Contains("error"))
+            // A reply holding an <error> element yields an empty list.
+            if (!ExecuteWebServiceLink.Contains("<error>"))
             {
                 for (int i = 0; i < 40; i++)
                 {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Xml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -18,14 +19,12 @@ namespace TALVANIA.Views
             InitializeComponent();
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
-            // If fetching or parsing throws, the alert shows and the loading indicator keeps
-            // running.
             try
             {
-                var meterials = GetMeterials();
+                var meterials = await Task.Run(() => GetMeterials());
                 lvStudyMeterials.ItemsSource = meterials;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
@@ -34,6 +33,8 @@ namespace TALVANIA.Views
             catch (Exception ee)
             {
                 DisplayAlert("Alert", ee.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
 
         }
@@ -46,8 +47,8 @@ namespace TALVANIA.Views
             var strMeterials = DBHelper.ExecuteWebServiceLink("materials_links", para).Replace("<fileLocation>http://mis.campus.example/study-files/</fileLocation>", "");
             List<BEStudyMeterial> result = new List<BEStudyMeterial>();
 
-            // A response containing "error" anywhere, even inside a title, gives an empty list.
-            if (!strMeterials.Contains("error"))
+            // A reply holding an <error> element gives an empty list.
+            if (!strMeterials.Contains("<error>"))
             {
                 for (int i = 0; i < 40; i++)
                 {

@@ -6,6 +6,7 @@ using TALVANIA.Services;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -17,12 +18,12 @@ namespace TALVANIA.Views
             InitializeComponent();
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
-                List<BEStudyMeterial> links = GetMeterials();
+                List<BEStudyMeterial> links = await Task.Run(() => GetMeterials());
                 lvStudyMeterials.ItemsSource = links;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
@@ -32,6 +33,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
         public List<BEStudyMeterial> GetMeterials()
@@ -46,8 +49,8 @@ namespace TALVANIA.Views
             Result = Result.Replace("<fileLocation>http://mis.university.example/study-files/</fileLocation>", "");
             List<BEStudyMeterial> BeStudyMeterialList = new List<BEStudyMeterial>();
 
-            // If the word "error" appears anywhere in the response, the result is an empty list.
-            if (!Result.Contains("error"))
+            // If the reply holds an <error> element, the result is an empty list.
+            if (!Result.Contains("<error>"))
             {
 
                 for (int i = 0; i < 40; i++)

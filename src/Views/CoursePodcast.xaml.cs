@@ -6,6 +6,7 @@ using TALVANIA.Services;
 using TALVANIA.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -17,16 +18,15 @@ namespace TALVANIA.Views
             InitializeComponent();
 
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
 
-                List<BEStudyMeterial> list = GetMeterials();
+                List<BEStudyMeterial> list = await Task.Run(() => GetMeterials());
                 lvStudyMeterials.ItemsSource = list;
 
-                // Only reached on success, so after a failure the indicator keeps spinning.
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
 
@@ -34,6 +34,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -48,8 +50,8 @@ namespace TALVANIA.Views
 
             List<BEStudyMeterial> list = new List<BEStudyMeterial>();
 
-            // Any occurrence of "error" in the response, even inside a title, gives an empty list.
-            if (!xml.Contains("error"))
+            // A reply holding an <error> element gives an empty list.
+            if (!xml.Contains("<error>"))
             {
                 for (int xIndex = 0; xIndex < 40; xIndex++)
                 {

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -18,13 +19,13 @@ namespace TALVANIA.Views
 
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
 
             try
             {
-                List<BEStudyMeterial> MyMeterials = GetMeterials();
+                List<BEStudyMeterial> MyMeterials = await Task.Run(() => GetMeterials());
                 lvStudyMeterials.ItemsSource = MyMeterials;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
@@ -34,6 +35,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -47,9 +50,8 @@ namespace TALVANIA.Views
 
             List<BEStudyMeterial> list = new List<BEStudyMeterial>();
 
-            // Any occurrence of "error" in the response, even inside a title, yields an empty
-            // list.
-            if (!output.Contains("error"))
+            // A reply holding an <error> element yields an empty list.
+            if (!output.Contains("<error>"))
             {
 
                 // reading xml by list document

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -15,14 +16,14 @@ namespace TALVANIA.Views
         {
             InitializeComponent();
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
 
             base.OnAppearing();
             try
             {
 
-                var meterials = GetMeterials();
+                var meterials = await Task.Run(() => GetMeterials());
 
                 lvStudyMeterials.ItemsSource = meterials;
                 this.isloading.IsRunning = false;
@@ -31,6 +32,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
         public List<BEStudyMeterial> GetMeterials()
@@ -41,8 +44,8 @@ namespace TALVANIA.Views
             // address back when opening a file.
             string meterialsRequestString = DBHelper.ExecuteWebServiceLink("materials_slides", data).Replace("<fileLocation>http://portal.example/study-files/</fileLocation>", "");
             var meterials = new List<BEStudyMeterial>();
-            // A reply containing "error" anywhere yields an empty list.
-            if (!meterialsRequestString.Contains("error"))
+            // A reply holding an <error> element yields an empty list.
+            if (!meterialsRequestString.Contains("<error>"))
             {
                 for (int i = 0; i < 40; i++)
                 {

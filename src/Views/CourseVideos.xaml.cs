@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -17,12 +18,12 @@ namespace TALVANIA.Views
 			InitializeComponent();
 		}
 
-		protected override void OnAppearing()
+		protected override async void OnAppearing()
 		{
 			base.OnAppearing();
 			try
 			{
-				List<BEStudyMeterial> list = GetMeterials();
+				List<BEStudyMeterial> list = await Task.Run(() => GetMeterials());
 				lvStudyMeterials.ItemsSource = list;
 				isloading.IsRunning = false;
 				isloading.IsVisible = false;
@@ -30,6 +31,8 @@ namespace TALVANIA.Views
 			catch (Exception error)
 			{
 				DisplayAlert("Alert", error.Message, "OK");
+				isloading.IsRunning = false;
+				isloading.IsVisible = false;
 			}
 		}
 
@@ -39,8 +42,8 @@ namespace TALVANIA.Views
 			string Data = DBHelper.ExecuteWebServiceLink("materials_videos", OperationParam);
 			Data = Data.Replace("<fileLocation>http://lms.example/study-files/</fileLocation>", "");
 			List<BEStudyMeterial> thislist = new List<BEStudyMeterial>();
-			// Any "error" in the response, even inside a title, gives an empty list.
-			if (Data.Contains("error") == false)
+			// A reply holding an <error> element gives an empty list.
+			if (Data.Contains("<error>") == false)
 			{
 				for (int a = 0; a < 40; a++)
 				{

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -15,21 +16,22 @@ namespace TALVANIA.Views
         {
             InitializeComponent();
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
 
             try
             {
-                List<BEStudyMeterial> list = GetMeterials();
+                List<BEStudyMeterial> list = await Task.Run(() => GetMeterials());
                 lvStudyMeterials.ItemsSource = list;
-                // If loading throws, the indicator keeps running.
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
         public List<BEStudyMeterial> GetMeterials()
@@ -38,8 +40,8 @@ namespace TALVANIA.Views
             string responseString = DBHelper.ExecuteWebServiceLink("materials_links", QueryString);
             responseString = responseString.Replace("<fileLocation>http://mis.school.example/study-files/</fileLocation>", "");
             List<BEStudyMeterial> retValue = new List<BEStudyMeterial>();
-            // Any response containing "error" anywhere, even inside a title, gives an empty list.
-            if (!responseString.Contains("error"))
+            // A reply holding an <error> element gives an empty list.
+            if (!responseString.Contains("<error>"))
             {
                 for (int i = 0; i < 40; i++)
                 {

@@ -7,6 +7,7 @@ using Xamarin.Forms.Xaml;
 using TALVANIA.Models;
 using TALVANIA.Services;
 using System.Xml;
+using System.Threading.Tasks;
 
 
 namespace TALVANIA.Views
@@ -18,21 +19,22 @@ namespace TALVANIA.Views
         {
             InitializeComponent();
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
 
             base.OnAppearing();
             try
             {
-                List<BEStudyMeterial> lstMeterials = GetMeterials();
+                List<BEStudyMeterial> lstMeterials = await Task.Run(() => GetMeterials());
                 lvStudyMeterials.ItemsSource = lstMeterials;
-                // The spinner is hidden only after a successful load.
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
 
         }
@@ -44,9 +46,8 @@ namespace TALVANIA.Views
             string xmlStr = DBHelper.ExecuteWebServiceLink("materials_course_policy", SubjectStr);
             xmlStr = xmlStr.Replace("<fileLocation>http://mis.campus.example/study-files/</fileLocation>", "");
             List<BEStudyMeterial> lstMeterials = new List<BEStudyMeterial>();
-            // A response containing "error" anywhere yields an empty list rather than an
-            // exception.
-            if (!xmlStr.Contains("error"))
+            // A reply holding an <error> element yields an empty list rather than an exception.
+            if (!xmlStr.Contains("<error>"))
             {
                 for (int l = 0; l < 40; l++)
                 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -16,22 +17,22 @@ namespace TALVANIA.Views
         {
             InitializeComponent();
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
                 List<BECourse> courses = new List<BECourse>();
-                courses = GetCourses();
+                courses = await Task.Run(() => GetCourses());
                 lvCourse.ItemsSource = courses;
-                // The indicator is hidden only when loading succeeds; after an exception it keeps
-                // spinning.
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
         async void OnListItemSelected(object sender, SelectedItemChangedEventArgs e)
@@ -68,9 +69,8 @@ namespace TALVANIA.Views
             content = DBHelper.ExecuteWebServiceLinkWithJson("subject_info", regno);
             xmlDoc = JsonConvert.DeserializeXmlNode(content, "root");
             string newxmlstring = xmlDoc.InnerXml;
-            // This matches "error" anywhere in the text, including inside a subject or teacher
-            // name, and then an empty list is returned.
-            if (!newxmlstring.Contains("error"))
+            // A reply holding an <error> element gives an empty list.
+            if (!newxmlstring.Contains("<error>"))
             {
                 // Each "output" element has an opening and a closing tag, so two first-match
                 // replacements rename one whole element, e.g. pass 0 turns <output>…</output> into
@@ -79,8 +79,8 @@ namespace TALVANIA.Views
                 for (int count = 0; count < 40; count++)
                 {
                     string original = "subject" + count.ToString();
-                    newxmlstring = ReplaceFirst(newxmlstring, "output", original);
-                    newxmlstring = ReplaceFirst(newxmlstring, "output", original);
+                    newxmlstring = ReplaceFirst(newxmlstring, "<output>", "<" + original + ">");
+                    newxmlstring = ReplaceFirst(newxmlstring, "</output>", "</" + original + ">");
                 }
                 newxmlstring = "<?xml version=\"1.0\"?>" + newxmlstring;
                 // Reading stops at the first index with no node list, so the numbering must have

@@ -6,6 +6,7 @@ using Xamarin.Forms.Xaml;
 using TALVANIA.Models;
 using TALVANIA.Services;
 using Newtonsoft.Json;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -17,16 +18,15 @@ namespace TALVANIA.Views
             InitializeComponent();
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
-                List<TALVANIA.Models.BEDiscussionBoard> DiscussionBoard = GetDiscussionBoard();
+                List<TALVANIA.Models.BEDiscussionBoard> DiscussionBoard = await Task.Run(() => GetDiscussionBoard());
                 this.BindingContext = DiscussionBoard;
                 lvDiscussionBoard.ItemsSource = DiscussionBoard;
                 this.BindingContext = DiscussionBoard;
-                // The indicator is hidden only on success; after an exception it keeps running.
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
 
@@ -35,6 +35,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -55,8 +57,8 @@ namespace TALVANIA.Views
             string _requestParameter = "regNo=" + TALVANIA.Models.GlobalStudent.regNo + "&" + "classID=" + TALVANIA.Models.GlobalStudent.MySubject_classID + "&" + "subjectID=" + TALVANIA.Models.GlobalStudent.MySubject_subjectID + "&" + "empID=" + TALVANIA.Models.GlobalStudent.MySubject_empID;
             string _result = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("gdb_topic", _requestParameter), "root").InnerXml;
             List<TALVANIA.Models.BEDiscussionBoard> DiscussionBoard = new List<TALVANIA.Models.BEDiscussionBoard>();
-            // Any "error" text anywhere in the reply yields an empty list.
-            if (!_result.Contains("error"))
+            // A reply holding an <error> element yields an empty list.
+            if (!_result.Contains("<error>"))
             {
                 // Each "output" element has an opening and a closing tag, so two first-match
                 // replacements rename one element pair to a unique "subjectN" tag. Only the first
@@ -64,16 +66,14 @@ namespace TALVANIA.Views
                 for (int x = 0; x < 40; x++)
                 {
                     string _tagname = "subject" + x.ToString();
-                    _result = ReplaceFirst(_result, "output", _tagname);
-                    _result = ReplaceFirst(_result, "output", _tagname);
+                    _result = ReplaceFirst(_result, "<output>", "<" + _tagname + ">");
+                    _result = ReplaceFirst(_result, "</output>", "</" + _tagname + ">");
                 }
 
                 _result = "<?xml version=\"1.0\"?>" + _result;
                 _result = _result.Replace("?xml version=\"1.0\"?", "?xml version=\"1.0\" encoding=\"UTF - 8\"?");
-                // Order matters: "&amp;nbsp;" loses ";nbsp" here, then the remaining "&amp;" is
-                // removed below, leaving nothing.
-                _result = _result.Replace(";nbsp", "");
-                _result = _result.Replace("&amp;", "");
+                // An escaped "&nbsp;" is dropped; other ampersands stay in the text.
+                _result = _result.Replace("&amp;nbsp;", "");
 
                 // Reads subject0 upward and stops at the first index with no node list.
                 for (int x = 0; x < 40; x++)

@@ -6,6 +6,7 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TALVANIA.Services;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -19,14 +20,14 @@ namespace TALVANIA.Views
             g_DiscussionBoard = obj;
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
-                // The web call runs on the UI thread and is repeated every time the page appears,
+                // The web call runs off the UI thread and is repeated every time the page appears,
                 // including on the return from the add-comment page.
-                List<BEDiscussionBoardComments> list = GetBEDiscussionBoardComments();
+                List<BEDiscussionBoardComments> list = await Task.Run(() => GetBEDiscussionBoardComments());
                 lvDiscussionBoardComments.ItemsSource = list;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
@@ -35,6 +36,8 @@ namespace TALVANIA.Views
             {
 
                 DisplayAlert("Alert", er.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -61,7 +64,7 @@ namespace TALVANIA.Views
             string strData = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("gdb_live", par), "root").InnerXml;
 
             List<BEDiscussionBoardComments> ol = new List<BEDiscussionBoardComments>();
-            if (!strData.Contains("error"))
+            if (!strData.Contains("<error>"))
             {
                 // Each pass renames the next two "output" tags (an opening and its closing tag) to
                 // "subject<i>", so the node-list lookup below can find each record. At most 40
@@ -69,15 +72,12 @@ namespace TALVANIA.Views
                 for (int i = 0; i < 40; i++)
                 {
                     string newstr = "subject" + i.ToString();
-                    strData = ReplaceFirst(strData, "output", newstr);
-                    strData = ReplaceFirst(strData, "output", newstr);
+                    strData = ReplaceFirst(strData, "<output>", "<" + newstr + ">");
+                    strData = ReplaceFirst(strData, "</output>", "</" + newstr + ">");
                 }
                 strData = "<?xml version=\"1.0\"?>" + strData;
                 strData = strData.Replace("?xml version=\"1.0\"?", "?xml version=\"1.0\" encoding=\"UTF - 8\"?");
-                strData = strData.Replace(";nbsp", "");
-                // This removes the escaped ampersand completely, so an "&" typed in a comment does
-                // not show in the list.
-                strData = strData.Replace("&amp;", "");
+                strData = strData.Replace("&amp;nbsp;", "");
                 for (int i = 0; i < 40; i++)
                 {
                     var send = DBHelper.ConvertStringToNodeList(strData, "subject" + i.ToString());

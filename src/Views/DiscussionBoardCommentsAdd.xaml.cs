@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.FilePicker;
@@ -27,13 +28,15 @@ namespace TALVANIA.Views
         {
             try
             {
-                // Values are joined without encoding, so text holding & or = changes the fields
-                // sent.
-                string data = "regNo=" + GlobalStudent.regNo + "&gdbID=" + g_gdbID + "&d=" + txtComment.Text;
-                DBHelper.ExecuteWebServiceLink("gdb_insert", data);
-                // Returns to the previous screen after the insert call; on an exception the alert
-                // shows and the page stays.
-                await Navigation.PopAsync();
+                // The comment is URL-encoded, so text holding & or = stays in its field.
+                string data = "regNo=" + GlobalStudent.regNo + "&gdbID=" + g_gdbID + "&d=" + Uri.EscapeDataString(txtComment.Text);
+                string reply = await Task.Run(() => DBHelper.ExecuteWebServiceLink("gdb_insert", data));
+                // Returns to the previous screen once the comment is stored; on an <error> reply or
+                // an exception the alert shows and the page stays.
+                if (!reply.Contains("<error>"))
+                    await Navigation.PopAsync();
+                else
+                    DisplayAlert("Alert", "Sorry, the comment could not be saved. please try again", "OK");
             }
             catch (Exception ex)
             {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -18,14 +19,14 @@ namespace TALVANIA.Views
             InitializeComponent();
             }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
 
             // This runs every time the page appears, including on return from a detail page.
             try
             {
-                List<BEFAQ> data = getFAQbyAPI();
+                List<BEFAQ> data = await Task.Run(() => getFAQbyAPI());
                 BindingContext = data;
                 lvfaq.ItemsSource = data;
                 BindingContext = data;
@@ -35,6 +36,8 @@ namespace TALVANIA.Views
             catch(Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -69,8 +72,8 @@ namespace TALVANIA.Views
 
 
 
-                // A response with "error" anywhere in it gives an empty list.
-                if (!resultNode.Contains("error"))
+                // A reply holding an <error> element gives an empty list.
+                if (!resultNode.Contains("<error>"))
                 {
                     // Element names in XML cannot start with a digit, so the numbered tags are
                     // renamed before parsing: "<3>" becomes "<faq3>". Only tags 0 to 59 are

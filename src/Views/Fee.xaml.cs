@@ -6,6 +6,7 @@ using TALVANIA.Models;
 using TALVANIA.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -17,13 +18,13 @@ namespace TALVANIA.Views
             InitializeComponent();
         }
 
-        protected override void OnAppearing() 
+        protected override async void OnAppearing() 
         {
             base.OnAppearing();
             try
             {
                 List<BEFee> fee = new List<BEFee>();
-                fee = getFeebyAPI();
+                fee = await Task.Run(() => getFeebyAPI());
 
                 lvFees.ItemsSource = fee;
                 isloading.IsRunning = false;
@@ -32,6 +33,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -42,8 +45,8 @@ namespace TALVANIA.Views
 
             List<BEFee> feeList = new List<BEFee>();
 
-            // A response containing "error" anywhere returns an empty list rather than throwing.
-            if (!result.Contains("error"))
+            // A reply holding an <error> element returns an empty list rather than throwing.
+            if (!result.Contains("<error>"))
             {
                 String convertString = result;
 

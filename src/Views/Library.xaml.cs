@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -17,16 +18,15 @@ namespace TALVANIA.Views
             InitializeComponent();
         }
         /// <summary>
-        /// This reloads on every appearance, blocking the UI thread, and hides the indicator only
-        /// on success.
+        /// This reloads on every appearance, with the web call off the UI thread.
         /// </summary>
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
 
             try
             {
-                List<BELibrary> _item = GetLibrary();
+                List<BELibrary> _item = await Task.Run(() => GetLibrary());
                 lvLibrary.ItemsSource = _item;
                 this.BindingContext = _item;
                 isloading.IsRunning = false;
@@ -35,6 +35,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -48,9 +50,8 @@ namespace TALVANIA.Views
             string json = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("library", requestString), "root").InnerXml;
             List<BELibrary> documentTypeList = new List<BELibrary>();
 
-            // Any "error" anywhere in the response, even inside a subject name, leaves the list
-            // empty.
-            if (!json.Contains("error"))
+            // A reply holding an <error> element leaves the list empty.
+            if (!json.Contains("<error>"))
             {
                 for (int i = 0; i < 40; i++)
                 {
@@ -58,8 +59,8 @@ namespace TALVANIA.Views
                     // Each item arrives as an <output>…</output> pair, so two replacements rename
                     // both its tags, e.g. the first becomes <subject0>…</subject0>. Only the first
                     // 40 items are renamed and read.
-                    json = ReplaceFirst(json, "output", $"{newTrain}");
-                    json = ReplaceFirst(json, "output", $"{newTrain}");
+                    json = ReplaceFirst(json, "<output>", $"<{newTrain}>");
+                    json = ReplaceFirst(json, "</output>", $"</{newTrain}>");
 
                 }
                 json = "<?xml version=\"1.0\"?>" + json;

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using Plugin.FilePicker.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -24,14 +25,13 @@ namespace TALVANIA.Views
 
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
-                List<BEBook> list = GetBooks();
+                List<BEBook> list = await Task.Run(() => GetBooks());
                 lvBooks.ItemsSource = list;
-                // The indicator is hidden only on success; after an exception it keeps spinning.
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
 
@@ -39,6 +39,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -49,17 +51,17 @@ namespace TALVANIA.Views
             if (g_type == 1)
             {
                 strQuery = "library_search_title";
-                mess = "regNo=" + GlobalStudent.regNo + "&title=" + g_paramenter;
+                mess = "regNo=" + GlobalStudent.regNo + "&title=" + Uri.EscapeDataString(g_paramenter);
             }
             else if (g_type == 2)
             {
                 strQuery = "library_search_isbn";
-                mess = "regNo=" + GlobalStudent.regNo + "&isbn=" + g_paramenter;
+                mess = "regNo=" + GlobalStudent.regNo + "&isbn=" + Uri.EscapeDataString(g_paramenter);
             }
             else if (g_type == 3)
             {
                 strQuery = "library_search_author";
-                mess = "regNo=" + GlobalStudent.regNo + "&author=" + g_paramenter;
+                mess = "regNo=" + GlobalStudent.regNo + "&author=" + Uri.EscapeDataString(g_paramenter);
             }
             else
             {
@@ -71,19 +73,17 @@ namespace TALVANIA.Views
             XmlNode node = JsonConvert.DeserializeXmlNode(reply, "root");
             string result = node.InnerXml;
             List<BEBook> lst = new List<BEBook>();
-            // Any reply whose XML text contains "error" anywhere produces an empty list, not an
-            // exception.
-            if (!(result.Contains("error")))
+            // A reply holding an <error> element produces an empty list, not an exception.
+            if (!(result.Contains("<error>")))
             {
                 // The reply reuses the element name "output" for every group. Each pass renames
-                // the next two occurrences, taken to be one group's opening and closing tag, to
-                // subjectN. Only 40 groups are handled, and any beyond that keep the name "output"
+                // the next group's opening and closing tag to subjectN. Only 40 groups are handled, and any beyond that keep the name "output"
                 // and are not read.
                 for (int i = 0; i < 40; i++)
                 {
                     string name1 = "subject" + i;
-                    result = ReplaceFirst(result, "output", name1);
-                    result = ReplaceFirst(result, "output", name1);
+                    result = ReplaceFirst(result, "<output>", "<" + name1 + ">");
+                    result = ReplaceFirst(result, "</output>", "</" + name1 + ">");
                 }
 
                 // The declaration is prepended only after renaming, so it is the first text of the

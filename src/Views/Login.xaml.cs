@@ -29,7 +29,7 @@ namespace TALVANIA.Views
 		/// Runs on the button click. On success it fills the static GlobalStudent profile and
 		/// replaces the app's root page with Master.
 		/// </summary>
-		private void OnSubmitClicked(object sender, System.EventArgs e)
+		private async void OnSubmitClicked(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -44,13 +44,11 @@ namespace TALVANIA.Views
 					if (txtUserName.Text != "" && txtPassword.Text != "")
 					{
 						{
-							// Values are concatenated without URL encoding, so a '&' or '=' in
-							// either field changes the fields the service receives.
-							string postData = "userName=" + txtUserName.Text.Trim() + "&password=" + txtPassword.Text.Trim();
-							string Result = Services.DBHelper.ExecuteWebServiceLink("student_login", postData);
-							// Any reply containing the text "error" counts as a failed login,
-							// whatever else it holds.
-							if (!Result.Contains("error"))
+							// Values are URL-encoded, so a '&' or '=' in either field stays in its field.
+							string postData = "userName=" + System.Uri.EscapeDataString(txtUserName.Text.Trim()) + "&password=" + System.Uri.EscapeDataString(txtPassword.Text.Trim());
+							string Result = await System.Threading.Tasks.Task.Run(() => Services.DBHelper.ExecuteWebServiceLink("student_login", postData));
+							// A reply holding an <error> element counts as a failed login.
+							if (!Result.Contains("<error>"))
 							{
 								// The reply wraps each record in a <0> element, which is renamed
 								// so the nodes can be selected by name. If several records come
@@ -101,6 +99,8 @@ namespace TALVANIA.Views
 			catch (System.Exception ex)
 			{
 				DisplayAlert("Alert", ex.Message, "OK");
+				isloading.IsRunning = false;
+				isloading.IsVisible = false;
 			}
 		}
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]

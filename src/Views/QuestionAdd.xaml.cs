@@ -3,6 +3,7 @@ using TALVANIA.Services;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -21,13 +22,12 @@ namespace TALVANIA.Views
         /// This runs on every appearance, so subjects are fetched again and the picker resets to
         /// the first item.
         /// </summary>
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
-                LoadAllSubjectsToDropDown();
-                // The spinner is hidden only after a successful load.
+                await LoadAllSubjectsToDropDown();
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
@@ -35,14 +35,16 @@ namespace TALVANIA.Views
             {
 
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
-        private void LoadAllSubjectsToDropDown()
+        private async Task LoadAllSubjectsToDropDown()
         {
             try
             {
 
-                List<BECourse> allItems = GetCourses();
+                List<BECourse> allItems = await Task.Run(() => GetCourses());
 
                 pkr.ItemsSource = allItems;
                 pkr.SelectedIndex = 0;
@@ -60,15 +62,18 @@ namespace TALVANIA.Views
 
             try
             {
-                string parm = "regNo=" + GlobalStudent.regNo + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID + "&q=" + txtQuestion.Text.ToString();
-                DBHelper.ExecuteWebServiceLink("question_insert", parm);
+                string parm = "regNo=" + GlobalStudent.regNo + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID + "&q=" + Uri.EscapeDataString(txtQuestion.Text.ToString());
+                string reply = await Task.Run(() => DBHelper.ExecuteWebServiceLink("question_insert", parm));
                 
-                await Navigation.PopAsync();
+                if (!reply.Contains("<error>"))
+                    await Navigation.PopAsync();
+                else
+                    DisplayAlert("Alert", "Sorry, the question could not be saved. please try again", "OK");
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw;
+                DisplayAlert("Alert", ex.Message, "OK");
             }
 
 
@@ -80,9 +85,8 @@ namespace TALVANIA.Views
             // The JSON reply is wrapped in a "root" element so it converts to one XML document.
             string sss = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("subject_info", parm), "root").InnerXml;
             List<BECourse> allItems = new List<BECourse>();
-            // Any "error" text anywhere in the XML, even inside a subject name, gives an empty
-            // list.
-            if (!sss.Contains("error"))
+            // A reply holding an <error> element gives an empty list.
+            if (!sss.Contains("<error>"))
             {
                 for (int w = 0; w < 40; w++)
                 {
@@ -90,8 +94,8 @@ namespace TALVANIA.Views
                     // Each pass renames the next opening and closing "output" tags, so
                     // <output>..</output><output> becomes <subject0>..</subject0><subject1>. Only
                     // the first 40 entries get unique names.
-                    sss = ReplaceFirst(sss, "output", www);
-                    sss = ReplaceFirst(sss, "output", www);
+                    sss = ReplaceFirst(sss, "<output>", "<" + www + ">");
+                    sss = ReplaceFirst(sss, "</output>", "</" + www + ">");
                 }
                 sss = @"<?xml version=""1.0""?>" + sss;
 

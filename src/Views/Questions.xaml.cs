@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -17,7 +18,7 @@ namespace TALVANIA.Views
             InitializeComponent();
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
@@ -26,10 +27,9 @@ namespace TALVANIA.Views
 
                 // Runs on every appearance, so the list reloads when returning from the details or
                 // add pages.
-                List<BEQuestion> questions = GetQuestion();                
+                List<BEQuestion> questions = await Task.Run(() => GetQuestion());                
 
                 lvQuestions.ItemsSource = questions;
-                // On an exception the indicator keeps running.
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
 
@@ -37,6 +37,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -47,8 +49,8 @@ namespace TALVANIA.Views
             string response = DBHelper.ExecuteWebServiceLink("question_view", Params);
             response = response.Replace("<fileLocation>" + @"http://portal.example/study-files/" + "</fileLocation>", "");
             List<BEQuestion> questions = new List<BEQuestion>();
-            // A response containing "error" anywhere yields an empty list.
-            if (!response.Contains("error"))
+            // A reply holding an <error> element yields an empty list.
+            if (!response.Contains("<error>"))
             {
                 // Only tags 0 to 39 are renamed; the read loop below must keep the same bound.
                 for (int i = 0; i < 40; i++)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -15,12 +16,12 @@ namespace TALVANIA.Views
         {
             InitializeComponent();
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
-                List<BEResult> savedAssignments = GetResult();
+                List<BEResult> savedAssignments = await Task.Run(() => GetResult());
                 lvResults.ItemsSource = savedAssignments;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
@@ -28,6 +29,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
 
         }
@@ -38,8 +41,8 @@ namespace TALVANIA.Views
 
             string result = DBHelper.ExecuteWebServiceLink("result", parameters);
             List<BEResult> getResults = new List<BEResult>();
-            // Any response that contains "error" anywhere gives an empty list.
-            if (!result.Contains("error"))
+            // A reply holding an <error> element gives an empty list.
+            if (!result.Contains("<error>"))
             {
                 string result9000 = result;
                 // XML element names cannot start with a digit, so the numbered tags <0> to <9> are

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -18,7 +19,7 @@ namespace TALVANIA.Views
             g_day = Day;
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
 
@@ -26,7 +27,7 @@ namespace TALVANIA.Views
             {
                 SetTitle();
 
-                var resultlist = GetSchedule();
+                var resultlist = await Task.Run(() => GetSchedule());
 
                 // BindingContext is set twice to the same list; the ListView reads ItemsSource
                 // directly.
@@ -40,6 +41,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -76,7 +79,7 @@ namespace TALVANIA.Views
 
 
             //Error 검사
-            if (result.Contains("error") == false)
+            if (result.Contains("<error>") == false)
             {
 
                 // The service returns elements named by bare digits, which are not legal XML

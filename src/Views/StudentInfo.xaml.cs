@@ -44,9 +44,8 @@ namespace TALVANIA.Views
             try
             {
                 sResult = DBHelper.ExecuteWebServiceLink("student_info", queryString);
-                // Any reply containing "error", even inside a field value, yields an empty list
-                // and no alert.
-                if (!sResult.Contains("error"))
+                // A reply holding an <error> element yields an empty list and no alert.
+                if (!sResult.Contains("<error>"))
                 {
                     // The service returns each record under an element named "0", which is not a
                     // valid XML name, so it is renamed to student_Info before parsing and the node

@@ -6,6 +6,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using System.Threading.Tasks;
 
 namespace TALVANIA.Views
 {
@@ -17,13 +18,13 @@ namespace TALVANIA.Views
             InitializeComponent();
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
 
             try
             {
-                List<BEStudyMeterial> list = GetMeterials();
+                List<BEStudyMeterial> list = await Task.Run(() => GetMeterials());
                 lvStudyMeterials.ItemsSource = list;
 
                 isloading.IsRunning = false;
@@ -32,6 +33,8 @@ namespace TALVANIA.Views
             catch (Exception ex)
             {
                 DisplayAlert("Alert", ex.Message, "OK");
+                isloading.IsRunning = false;
+                isloading.IsVisible = false;
             }
         }
 
@@ -46,8 +49,8 @@ namespace TALVANIA.Views
             x = x.Replace("<fileLocation>http://mis.university.example/study-files/</fileLocation>", "");
 
             List<BEStudyMeterial> li = new List<BEStudyMeterial>();
-            // A response containing "error" anywhere gives an empty list.
-            if (!x.Contains("error"))
+            // A reply holding an <error> element gives an empty list.
+            if (!x.Contains("<error>"))
             {
                 // Only indices 0 to 39 are renamed; items numbered 40 or higher keep numeric tags.
                 for (int i = 0; i < 40; i++)

@@ -39,17 +39,17 @@ namespace TALVANIA.Views
         {
             string WC_data = "regNo=" + GlobalStudent.regNo + "&subjectID=" + GlobalStudent.MySubject_subjectID;
 
-            // The JSON reply is turned into XML under a "root" element so it can be read as a node
-            // list below.
-            string all_Data = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("student_attendance", WC_data), "root").InnerXml;
-
             List<BESubjectAttendance> attend = new List<BESubjectAttendance>();
 
             try
             {
-                // Any reply whose text contains "error" anywhere skips parsing and yields an empty
-                // list, with no alert shown.
-                if (!all_Data.Contains("error"))
+                // The JSON reply is turned into XML under a "root" element so it can be read as a
+                // node list below.
+                string all_Data = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("student_attendance", WC_data), "root").InnerXml;
+
+                // A reply holding an <error> element skips parsing and yields an empty list, with
+                // no alert shown.
+                if (!all_Data.Contains("<error>"))
                 {
                     all_Data = "<?xml version=\"1.0\"?>" + all_Data;
 

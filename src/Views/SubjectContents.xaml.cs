@@ -46,9 +46,9 @@ namespace TALVANIA.Views
                 XmlNode node = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("subject_contents", input), "root");
                 String result = node.InnerXml;
 
-                // Any "error" text anywhere in the converted response, including inside subject
-                // contents, drops the whole result and leaves an empty list.
-                if (!result.Contains("error"))
+                // A reply holding an <error> element drops the whole result and leaves an empty
+                // list.
+                if (!result.Contains("<error>"))
                 {
                     // An XML declaration is prepended before the text is converted into a node
                     // list.
@@ -68,13 +68,11 @@ namespace TALVANIA.Views
                             labelList.creditHours = labelNode["creditHours"].InnerText;
                             String subjectContents = labelNode["subjectContents"].InnerText;
 
-                            // Only &lt; and &gt; are turned back into characters; "&nbsp" and
-                            // "&amp" are removed without their semicolons, so "&nbsp;" leaves a
-                            // ";" behind.
+                            // The HTML entities are turned back into characters, "&amp;" last.
                             subjectContents = subjectContents.Replace("&lt;", "<");
                             subjectContents = subjectContents.Replace("&gt;", ">");
-                            subjectContents = subjectContents.Replace("&nbsp", "");
-                            subjectContents = subjectContents.Replace("&amp", "");
+                            subjectContents = subjectContents.Replace("&nbsp;", " ");
+                            subjectContents = subjectContents.Replace("&amp;", "&");
 
                             labelList.subjectContents = subjectContents;
                             getCourseContentBySubjectID.Add(labelList);

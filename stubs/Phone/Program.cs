@@ -20,7 +20,8 @@ namespace Phone
                 Console.WriteLine("usage: Phone SERVER-ADDRESS   (e.g. http://127.0.0.1:5080)");
                 return 2;
             }
-            HttpClient.DefaultProxy = new WebProxy(args[0]);
+            // WebClient takes the proxy from WebRequest, HttpClient from its own default.
+            HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy(args[0]);
 
             var ui = new UiThread();
             SynchronizationContext.SetSynchronizationContext(ui);

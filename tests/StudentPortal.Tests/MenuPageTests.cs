@@ -58,7 +58,7 @@ namespace StudentPortal.Tests
         [Fact]
         public void LibrarySearchThatMatchesNothingShowsAnEmptyList()
         {
-            string page = LastPage(SignedIn("ahmad", "ahmad123", "menu Online Library", "type txtTitle no such book", "tap Search By Title"));
+            string page = LastPage(SignedIn("ahmad", "ahmad123", "menu Online Library", "type txtTitle C++", "tap Search By Title"));
             Assert.StartsWith("== Master > LibrarySearch", page);
             Assert.Contains("list lvBooks: (empty)", page);
         }
@@ -66,7 +66,7 @@ namespace StudentPortal.Tests
         [Fact]
         public void ComplaintsListTheStudentsOwnAndTakeANewOne()
         {
-            string text = "The water cooler on floor 2 leaks " + Guid.NewGuid().ToString("N");
+            string text = "Fees & fines = error in my account " + Guid.NewGuid().ToString("N");
             string screen = SignedIn("ahmad", "ahmad123", "menu Complaints", "tap Add New", "type txtComplaint " + text, "tap Submit Compalint");
             string page = LastPage(screen);
             Assert.StartsWith("== Master > Complaint\n", page);
@@ -80,6 +80,7 @@ namespace StudentPortal.Tests
         {
             string screen = SignedIn("omid", "omid789", "menu FAQs", "select 3");
             Assert.Contains("2. When are the fee vouchers due?", screen);
+            Assert.Contains("4. What if the portal shows an error?", screen);
             string page = LastPage(screen);
             Assert.StartsWith("== Master > FAQDetails", page);
             Assert.Contains("label: How many absences are allowed?", page);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 // The app keeps its state in statics (GlobalStudent, Application.Current), so tests run one at a time.
@@ -22,16 +23,27 @@ namespace StudentPortal.Tests
         });
 
         /// <summary>Types the commands (and file-picker answers), one a line; returns all the phone printed.</summary>
-        public static string Run(params string[] lines)
+        public static string Run(params string[] lines) => RunOn(server.Value, null, lines);
+
+        /// <summary>Signs in as ahmad on a server of its own, which stops just before the given command is typed.</summary>
+        public static string ServerStopsBefore(string command, params string[] lines)
+        {
+            var app = SchoolServer.Server.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            app.StartAsync().GetAwaiter().GetResult();
+            return RunOn(app.Urls.First(), line => { if (line == command) Task.Run(() => app.StopAsync()).GetAwaiter().GetResult(); },
+                new[] { "type txtUserName ahmad", "type txtPassword ahmad123", "tap Login" }.Concat(lines).ToArray());
+        }
+
+        static string RunOn(string address, Action<string> typed, string[] lines)
         {
             var input = Console.In;
             var output = Console.Out;
             var screen = new StringWriter();
             try
             {
-                Console.SetIn(new StringReader(string.Join("\n", lines.Append("quit")) + "\n"));
+                Console.SetIn(new Keyboard(string.Join("\n", lines.Append("quit")) + "\n", typed));
                 Console.SetOut(screen);
-                int code = Phone.Program.Main(new[] { server.Value });
+                int code = Phone.Program.Main(new[] { address });
                 Assert.True(code == 0, screen.ToString());
             }
             finally
@@ -45,6 +57,21 @@ namespace StudentPortal.Tests
         /// <summary>Signs in as the given seeded student, then types the commands.</summary>
         public static string SignedIn(string user, string password, params string[] lines) =>
             Run(new[] { "type txtUserName " + user, "type txtPassword " + password, "tap Login" }.Concat(lines).ToArray());
+
+        /// <summary>The typed lines; each is shown to the given action before the phone reads it.</summary>
+        class Keyboard : StringReader
+        {
+            readonly Action<string> typed;
+
+            public Keyboard(string text, Action<string> typed) : base(text) => this.typed = typed;
+
+            public override string ReadLine()
+            {
+                string line = base.ReadLine();
+                typed?.Invoke(line);
+                return line;
+            }
+        }
 
         /// <summary>Every page printed whose header starts with the given text, in order.</summary>
         public static string[] Pages(string screen, string header) => screen.Split("== ").Where(p => p.StartsWith(header)).ToArray();

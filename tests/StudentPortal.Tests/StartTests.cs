@@ -12,7 +12,7 @@ namespace StudentPortal.Tests
             string empty = Run("tap Login");
             Assert.Contains("ALERT Alert: Please Enter UserName and Password", empty);
 
-            string wrong = Run("type txtUserName ahmad", "type txtPassword nope", "tap Login");
+            string wrong = Run("type txtUserName ahmad", "type txtPassword ahmad123&x", "tap Login");
             Assert.Contains("ALERT Alert: Invalid UserName Or Password", wrong);
             Assert.StartsWith("== Login", LastPage(wrong));
 
@@ -27,6 +27,8 @@ namespace StudentPortal.Tests
             string board = LastPage(SignedIn("sara", "sara456"));
             Assert.Contains("1. Internship fair | 2026-12-18 | Business firms meet students", board);
             Assert.DoesNotContain("Midterm exams", board);
+            Assert.Contains("2. Printer output & error log | 2026-12-12 | Bring the error log & the printed output of lab 2 to the IT desk.",
+                LastPage(SignedIn("omid", "omid789")));
 
             string notice = LastPage(SignedIn("ahmad", "ahmad123", "select 2"));
             Assert.StartsWith("== Master > AnnouncementDetails", notice);

@@ -38,6 +38,8 @@ namespace StudentPortal.Tests
             Assert.Contains("label: The tree keeps its keys sorted; an in-order walk prints them.\n", answer);
             Assert.Contains("label: 9/10\n", answer);
             Assert.EndsWith("OPEN http://lms.university.example/uploads/3-CS-1001-m.pdf\n" + answer, screen);
+            Assert.Contains("1. Assig No:1 | Submit (tap) | Date: 2026-12-05 | Deadline: 2035-06-30 | Description: Design the tables of a small library and fix the error",
+                LastPage(SignedIn("ahmad", "ahmad123", Subject(2, "tap Assignments And Quizes"))));
         }
 
         [Fact]
@@ -52,14 +54,17 @@ namespace StudentPortal.Tests
         public void SubmittedAssignmentIsUploadedAndThenViewed()
         {
             string pdf = Path.Combine(Path.GetTempPath(), "answer-" + Guid.NewGuid().ToString("N") + ".pdf");
+            string empty = Path.ChangeExtension(pdf, ".empty.pdf");
             File.WriteAllText(pdf, "%PDF-1.4 linked list answer");
-            string screen = SignedIn("omid", "omid789", Subject(1, "tap Assignments And Quizes", "tap Submit 1", "tap Attach PDF Only", pdf,
-                "type txtDetails Insert and delete both walk the list once", "tap Submit Assignment", "tap View Assignment 1", "tap Download Assignment"));
+            File.WriteAllText(empty, "");
+            string screen = SignedIn("omid", "omid789", Subject(1, "tap Assignments And Quizes", "tap Submit 1", "tap Attach PDF Only", empty, "tap Submit Assignment",
+                "tap Attach PDF Only", pdf, "type txtDetails Nodes are inserted and deleted in one walk", "tap Submit Assignment", "tap View Assignment 1", "tap Download Assignment"));
+            Assert.Contains("ALERT Upload Fail Error: Sorry,File Could not be uploaded. please try again\n== Master > AssignmentSubmit", screen);
             Assert.Contains("file to attach:\n", screen);
             Assert.Contains("label lblPath: " + pdf + "\n", screen);
             Assert.Contains("1. Assig No:1 | View Assignment (tap)", Pages(screen, "Master > Assignment\n").Last());
             string answer = LastPage(screen);
-            Assert.Contains("label: Insert and delete both walk the list once\n", answer);
+            Assert.Contains("label: Nodes are inserted and deleted in one walk\n", answer);
             Assert.Contains("label: " + DateTime.Today.ToString("yyyy-MM-dd") + "\n", answer);
             Assert.Contains("OPEN http://lms.university.example/uploads/1-CS-1003-m.pdf\n", screen);
         }
@@ -70,6 +75,10 @@ namespace StudentPortal.Tests
             string page = LastPage(SignedIn("omid", "omid789", Subject(1, "tap Attandance")));
             Assert.Contains("label: CS-1003", page);
             Assert.Contains("1. Data Structures | Total Classes : | 10 | Present : | 6 | Absent : | 3 | Leave : | 1 | Percentage | 60.00 %", page);
+
+            string offline = ServerStopsBefore("tap Attandance", Subject(1, "tap Attandance"));
+            Assert.Contains("ALERT Alert: ", offline);
+            Assert.StartsWith("== Master > SubjectAttendance", LastPage(offline));
         }
 
         [Fact]
@@ -78,6 +87,7 @@ namespace StudentPortal.Tests
             string page = LastPage(SignedIn("ahmad", "ahmad123", Subject(2, "tap Course Contents")));
             Assert.Contains("Subject Code : | CS-211 | Subject Name : | Database Systems | Credit Hours : | 3", page);
             Assert.Contains("editor: Week 1: the relational model.", page);
+            Assert.Contains("Week 4: transactions & error recovery. Week 5: indexes.", page);
         }
 
         [Fact]
@@ -117,9 +127,11 @@ namespace StudentPortal.Tests
         [Fact]
         public void DiscussionBoardShowsTopicsCommentsAndTakesAComment()
         {
-            string comment = "Arrays index in constant time " + Guid.NewGuid().ToString("N");
+            string comment = "Q&A: my output = error " + Guid.NewGuid().ToString("N");
             string screen = SignedIn("ahmad", "ahmad123", Subject(1, "tap Discussion Boards", "select 1", "tap Add New Comment", "type txtComment " + comment, "tap Submit Comment"));
-            Assert.Contains("1. StartDate: 2026-12-01 | EndDate: 2026-12-20 | Arrays or linked lists?", Pages(screen, "Master > DiscussionBoard\n").Single());
+            string board = Pages(screen, "Master > DiscussionBoard\n").Single();
+            Assert.Contains("1. StartDate: 2026-12-01 | EndDate: 2026-12-20 | Arrays or linked lists?", board);
+            Assert.Contains("2. StartDate: 2026-12-05 | EndDate: 2026-12-24 | Stack output & errors | Description :Post the output of your stack program and any error you met.", board);
             string comments = LastPage(screen);
             Assert.StartsWith("== Master > DiscussionBoardComments", comments);
             Assert.Contains("label: When would you pick a linked list over an array?", comments);
@@ -131,7 +143,7 @@ namespace StudentPortal.Tests
         [Fact]
         public void QuestionsListOpenAndTakeANewOne()
         {
-            string question = "May we hand in a day late " + Guid.NewGuid().ToString("N");
+            string question = "Is 2+2 & 3=3 an error " + Guid.NewGuid().ToString("N");
             string screen = SignedIn("ahmad", "ahmad123", Subject(1, "tap Ask Question", "select 1", "back", "tap Add New", "type txtQuestion " + question, "tap Submit Question"));
             string list = Pages(screen, "Master > Questions\n").First();
             Assert.Contains("1. Q. Date: | 2026-12-04 | Teacher : | E-21 | Question | Is recursion allowed in assignment 1?", list);

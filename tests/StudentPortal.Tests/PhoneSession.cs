@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
 using Xunit;
 
 // The app keeps its state in statics (GlobalStudent, Application.Current), so tests run one at a time.
@@ -15,12 +16,14 @@ namespace StudentPortal.Tests
     /// </summary>
     static class PhoneSession
     {
-        static readonly Lazy<string> server = new Lazy<string>(() =>
+        static readonly Lazy<string> server = new Lazy<string>(() => StartServer().Urls.First());
+
+        static WebApplication StartServer()
         {
             var app = SchoolServer.Server.Create(new[] { "--urls", "http://127.0.0.1:0" });
             app.StartAsync().GetAwaiter().GetResult();
-            return app.Urls.First();
-        });
+            return app;
+        }
 
         /// <summary>Types the commands (and file-picker answers), one a line; returns all the phone printed.</summary>
         public static string Run(params string[] lines) => RunOn(server.Value, null, lines);
@@ -28,10 +31,9 @@ namespace StudentPortal.Tests
         /// <summary>Signs in as ahmad on a server of its own, which stops just before the given command is typed.</summary>
         public static string ServerStopsBefore(string command, params string[] lines)
         {
-            var app = SchoolServer.Server.Create(new[] { "--urls", "http://127.0.0.1:0" });
-            app.StartAsync().GetAwaiter().GetResult();
+            var app = StartServer();
             return RunOn(app.Urls.First(), line => { if (line == command) Task.Run(() => app.StopAsync()).GetAwaiter().GetResult(); },
-                new[] { "type txtUserName ahmad", "type txtPassword ahmad123", "tap Login" }.Concat(lines).ToArray());
+                SignIn("ahmad", "ahmad123", lines));
         }
 
         static string RunOn(string address, Action<string> typed, string[] lines)
@@ -55,8 +57,10 @@ namespace StudentPortal.Tests
         }
 
         /// <summary>Signs in as the given seeded student, then types the commands.</summary>
-        public static string SignedIn(string user, string password, params string[] lines) =>
-            Run(new[] { "type txtUserName " + user, "type txtPassword " + password, "tap Login" }.Concat(lines).ToArray());
+        public static string SignedIn(string user, string password, params string[] lines) => Run(SignIn(user, password, lines));
+
+        static string[] SignIn(string user, string password, string[] lines) =>
+            new[] { "type txtUserName " + user, "type txtPassword " + password, "tap Login" }.Concat(lines).ToArray();
 
         /// <summary>The typed lines; each is shown to the given action before the phone reads it.</summary>
         class Keyboard : StringReader

@@ -56,7 +56,7 @@ namespace TALVANIA.Services
             }
         }
 
-        public static XmlNodeList ConvertStringToNodeList(string xmlString,string className)
+        public static XmlNodeList ConvertStringToNodeList(string xmlString,string tagName)
         {
             try
             {
@@ -64,7 +64,7 @@ namespace TALVANIA.Services
                 _doc.LoadXml(xmlString);
                 // Matches the tag name at any depth below the root; an empty list means no such
                 // element, and malformed XML throws XmlException.
-                return _doc.DocumentElement.GetElementsByTagName(className);
+                return _doc.DocumentElement.GetElementsByTagName(tagName);
             }
             catch (Exception)
             {

@@ -42,13 +42,11 @@ namespace TALVANIA.Views
         {
             try
             {
-                var examPlan = (BEAnnouncement)e.SelectedItem;
-                Convert.ToInt32(examPlan?.AnnouncementID);
+                var announcement = (BEAnnouncement)e.SelectedItem;
                 // SelectedItem is null when the selection is cleared.
-                if (examPlan != null)
+                if (announcement != null)
                 {
-                    var item = examPlan;
-                    await Navigation.PushAsync(new AnnouncementDetails(item));
+                    await Navigation.PushAsync(new AnnouncementDetails(announcement));
                 }
             }
             catch (Exception ex)
@@ -59,13 +57,13 @@ namespace TALVANIA.Views
 
         public List<BEAnnouncement> GetAnnouncementsByAPI()
         {
-            string urlParemeters = "regNo=" + GlobalStudent.regNo;
+            string parameters = "regNo=" + GlobalStudent.regNo;
 
-            var dataLink = DBHelper.ExecuteWebServiceLinkWithJson("notice_board", urlParemeters);
+            var reply = DBHelper.ExecuteWebServiceLinkWithJson("notice_board", parameters);
 
             // Newtonsoft turns a JSON array property into repeated elements named after that
             // property, all under one "root" element.
-            var NoticeXml = JsonConvert.DeserializeXmlNode(dataLink, "root");
+            var NoticeXml = JsonConvert.DeserializeXmlNode(reply, "root");
 
             var StringAsXml = NoticeXml.InnerXml;
 
@@ -98,17 +96,17 @@ namespace TALVANIA.Views
 
                     foreach (XmlNode item in SubjectNodes)
                     {
-                        BEAnnouncement details = new BEAnnouncement();
+                        BEAnnouncement announcement = new BEAnnouncement();
 
                         // A record without a title, description or date child throws here, and
                         // OnAppearing shows the alert instead of a list.
-                        details.Title = item["title"].InnerText;
+                        announcement.Title = item["title"].InnerText;
                        
-                        details.Description = item["description"].InnerText;
+                        announcement.Description = item["description"].InnerText;
 
-                        details.Date = item["date"].InnerText;
+                        announcement.Date = item["date"].InnerText;
 
-                        announcementList.Add(details);
+                        announcementList.Add(announcement);
                     }
                 }
 

@@ -22,10 +22,9 @@ namespace TALVANIA.Views
             try
             {
                 // This runs on every appearance.
-                var itemData = await Task.Run(() => GetComplaint());
-                BindingContext = itemData;
-                lvCompaint.ItemsSource = itemData;
-                BindingContext = itemData;
+                var complaints = await Task.Run(() => GetComplaint());
+                BindingContext = complaints;
+                lvCompaint.ItemsSource = complaints;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
@@ -38,10 +37,10 @@ namespace TALVANIA.Views
         }
         public List<BEComplaint> GetComplaint()
         {
-            string str = "regNo=" + GlobalStudent.regNo;
-            string xmlString = DBHelper.ExecuteWebServiceLink("complaint_view", str);
+            string parameters = "regNo=" + GlobalStudent.regNo;
+            string xmlString = DBHelper.ExecuteWebServiceLink("complaint_view", parameters);
             xmlString = xmlString.Replace("<fileLocation>http://files.example/study-files/</fileLocation>", "");
-            List<BEComplaint> listCourse = new List<BEComplaint>();
+            List<BEComplaint> complaints = new List<BEComplaint>();
             // If the reply holds an <error> element, the list comes back empty.
             if (!xmlString.Contains("<error>"))
             {
@@ -73,11 +72,11 @@ namespace TALVANIA.Views
                         newModel.complaint_status = node["complaint_status"].InnerText;
                         newModel.response_date= node["response_date"].InnerText;
                         newModel.response = node["response"].InnerText;
-                        listCourse.Add(newModel);
+                        complaints.Add(newModel);
                     }
                 }
             }
-            return listCourse;
+            return complaints;
         }
 
         private async void OnListItemSelected(object sender, SelectedItemChangedEventArgs e)

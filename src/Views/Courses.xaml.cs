@@ -22,8 +22,7 @@ namespace TALVANIA.Views
             base.OnAppearing();
             try
             {
-                List<BECourse> courses = new List<BECourse>();
-                courses = await Task.Run(() => GetCourses());
+                List<BECourse> courses = await Task.Run(() => GetCourses());
                 lvCourse.ItemsSource = courses;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
@@ -43,16 +42,15 @@ namespace TALVANIA.Views
                 if (e.SelectedItem == null)
                     return;
 
-                var detail = (BECourse)e.SelectedItem;
-                int SelectedID = System.Convert.ToInt32(detail.subjectID);
+                var course = (BECourse)e.SelectedItem;
 
-                GlobalStudent.MySubject_subjectID = System.Convert.ToInt32(detail.subjectID);
-                GlobalStudent.MySubject_subjectName = detail.subjectName.ToString();
-                GlobalStudent.MySubject_empID = detail.empID.ToString();
-                GlobalStudent.MySubject_empName = detail.empName.ToString();
-                GlobalStudent.MySubject_classID = detail.classID.ToString();
+                GlobalStudent.MySubject_subjectID = course.subjectID;
+                GlobalStudent.MySubject_subjectName = course.subjectName;
+                GlobalStudent.MySubject_empID = course.empID;
+                GlobalStudent.MySubject_empName = course.empName;
+                GlobalStudent.MySubject_classID = course.classID;
 
-                GlobalStudent.subjectID_selectedsubject = SelectedID;
+                GlobalStudent.subjectID_selectedsubject = course.subjectID;
                 await Navigation.PushAsync(new CourseDetails());
             }
             catch (Exception ex)
@@ -63,10 +61,10 @@ namespace TALVANIA.Views
         public List<BECourse> GetCourses()
         {
             List<BECourse> courseslist = new List<BECourse>();
-            string regno = "regNo=" + GlobalStudent.regNo;
+            string parameters = "regNo=" + GlobalStudent.regNo;
             string content;
             XmlDocument xmlDoc;
-            content = DBHelper.ExecuteWebServiceLinkWithJson("subject_info", regno);
+            content = DBHelper.ExecuteWebServiceLinkWithJson("subject_info", parameters);
             xmlDoc = JsonConvert.DeserializeXmlNode(content, "root");
             string newxmlstring = xmlDoc.InnerXml;
             // A reply holding an <error> element gives an empty list.
@@ -78,9 +76,9 @@ namespace TALVANIA.Views
                 // name "output" and are never read.
                 for (int count = 0; count < 40; count++)
                 {
-                    string original = "subject" + count.ToString();
-                    newxmlstring = ReplaceFirst(newxmlstring, "<output>", "<" + original + ">");
-                    newxmlstring = ReplaceFirst(newxmlstring, "</output>", "</" + original + ">");
+                    string tagName = "subject" + count.ToString();
+                    newxmlstring = ReplaceFirst(newxmlstring, "<output>", "<" + tagName + ">");
+                    newxmlstring = ReplaceFirst(newxmlstring, "</output>", "</" + tagName + ">");
                 }
                 newxmlstring = "<?xml version=\"1.0\"?>" + newxmlstring;
                 // Reading stops at the first index with no node list, so the numbering must have

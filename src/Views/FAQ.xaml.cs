@@ -26,10 +26,9 @@ namespace TALVANIA.Views
             // This runs every time the page appears, including on return from a detail page.
             try
             {
-                List<BEFAQ> data = await Task.Run(() => getFAQbyAPI());
-                BindingContext = data;
-                lvfaq.ItemsSource = data;
-                BindingContext = data;
+                List<BEFAQ> faqList = await Task.Run(() => getFAQbyAPI());
+                BindingContext = faqList;
+                lvfaq.ItemsSource = faqList;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
@@ -46,10 +45,9 @@ namespace TALVANIA.Views
 
             var selectedQuestion = (BEFAQ)e.SelectedItem;
 
-            if (Convert.ToInt32(selectedQuestion.FAQID) > 0)
+            if (selectedQuestion.FAQID > 0)
             {
-                BEFAQ data = (BEFAQ)selectedQuestion;
-                await Navigation.PushAsync(new FAQDetails(data));
+                await Navigation.PushAsync(new FAQDetails(selectedQuestion));
 
             }
 
@@ -60,12 +58,10 @@ namespace TALVANIA.Views
 
         public List<BEFAQ> getFAQbyAPI()
         {
-            var inputArgs = "regNo=" + GlobalStudent.regNo;
+            var parameters = "regNo=" + GlobalStudent.regNo;
 
-            var result = DBHelper.ExecuteWebServiceLink("faq", inputArgs);
+            var result = DBHelper.ExecuteWebServiceLink("faq", parameters);
 
-            
-                string resultNode = result;
 
 
                 List<BEFAQ> faqList = new List<BEFAQ>();
@@ -73,16 +69,16 @@ namespace TALVANIA.Views
 
 
                 // A reply holding an <error> element gives an empty list.
-                if (!resultNode.Contains("<error>"))
+                if (!result.Contains("<error>"))
                 {
                     // Element names in XML cannot start with a digit, so the numbered tags are
                     // renamed before parsing: "<3>" becomes "<faq3>". Only tags 0 to 59 are
                     // rewritten.
                     for (int i = 0; i < 60; i++)
                     {
-                        resultNode = resultNode.Replace("<" + i.ToString() + ">", "<faq" + i.ToString() + ">");
+                        result = result.Replace("<" + i.ToString() + ">", "<faq" + i.ToString() + ">");
 
-                        resultNode = resultNode.Replace("</" + i.ToString() + ">", "</faq" + i.ToString() + ">");
+                        result = result.Replace("</" + i.ToString() + ">", "</faq" + i.ToString() + ">");
 
 
                     }
@@ -91,22 +87,22 @@ namespace TALVANIA.Views
                     // lookup returns null.
                     for (int j = 0; j < 40; j++)
                     {
-                        XmlNodeList nodeList = DBHelper.ConvertStringToNodeList(resultNode, "faq" + j.ToString());
+                        XmlNodeList nodeList = DBHelper.ConvertStringToNodeList(result, "faq" + j.ToString());
                         if (nodeList == null)
                         {
                             break;
                         }
                         foreach (XmlNode node in nodeList)
                         {
-                            BEFAQ fAQ = new BEFAQ();
+                            BEFAQ faq = new BEFAQ();
                             // A non-numeric or missing field throws here, and OnAppearing turns
                             // that into an alert.
-                            fAQ.FAQID = Convert.ToInt32(node["faqID"].InnerText);
-                            fAQ.Question = node["question"].InnerText;
-                            fAQ.Answer = node["answer"].InnerText;
+                            faq.FAQID = Convert.ToInt32(node["faqID"].InnerText);
+                            faq.Question = node["question"].InnerText;
+                            faq.Answer = node["answer"].InnerText;
 
 
-                            faqList.Add(fAQ);
+                            faqList.Add(faq);
                         }
                     }
 

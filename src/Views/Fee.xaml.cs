@@ -23,10 +23,9 @@ namespace TALVANIA.Views
             base.OnAppearing();
             try
             {
-                List<BEFee> fee = new List<BEFee>();
-                fee = await Task.Run(() => getFeebyAPI());
+                List<BEFee> fees = await Task.Run(() => getFeebyAPI());
 
-                lvFees.ItemsSource = fee;
+                lvFees.ItemsSource = fees;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
@@ -40,30 +39,28 @@ namespace TALVANIA.Views
 
         public List<BEFee> getFeebyAPI()
         {
-            string qryArgument = "regNo=" + GlobalStudent.regNo;
-            string result = DBHelper.ExecuteWebServiceLink("student_monthly_fee", qryArgument);
+            string parameters = "regNo=" + GlobalStudent.regNo;
+            string result = DBHelper.ExecuteWebServiceLink("student_monthly_fee", parameters);
 
             List<BEFee> feeList = new List<BEFee>();
 
             // A reply holding an <error> element returns an empty list rather than throwing.
             if (!result.Contains("<error>"))
             {
-                String convertString = result;
-
                 // XML element names cannot begin with a digit, so the numbered tags 0 to 39 are
                 // renamed before parsing. For example, <3> becomes <Fee3>. Higher numbers are left
                 // unchanged.
                 for (int j = 0; j < 40; j++)
                 {
-                    convertString = convertString.Replace("<" + j.ToString() + ">", "<Fee" + j.ToString() + ">");
-                    convertString = convertString.Replace("</" + j.ToString() + ">", "</Fee" + j.ToString() + ">");
+                    result = result.Replace("<" + j.ToString() + ">", "<Fee" + j.ToString() + ">");
+                    result = result.Replace("</" + j.ToString() + ">", "</Fee" + j.ToString() + ">");
                 }
 
                 for (int j = 0; j < 40; j++)
                 {
                     // Reading stops at the first index whose node list is null, so no later index
                     // is read.
-                    XmlNodeList list = DBHelper.ConvertStringToNodeList(convertString, "Fee" + j.ToString());
+                    XmlNodeList list = DBHelper.ConvertStringToNodeList(result, "Fee" + j.ToString());
 
                     if (list == null)
                     {

@@ -26,9 +26,9 @@ namespace TALVANIA.Views
 
             try
             {
-                List<BELibrary> _item = await Task.Run(() => GetLibrary());
-                lvLibrary.ItemsSource = _item;
-                this.BindingContext = _item;
+                List<BELibrary> libraryFields = await Task.Run(() => GetLibrary());
+                lvLibrary.ItemsSource = libraryFields;
+                this.BindingContext = libraryFields;
                 isloading.IsRunning = false;
                 isloading.IsVisible= false;
             }
@@ -46,46 +46,46 @@ namespace TALVANIA.Views
         public List<BELibrary> GetLibrary()
         {
 
-            string requestString = "regNo=" + GlobalStudent.regNo;
-            string json = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("library", requestString), "root").InnerXml;
-            List<BELibrary> documentTypeList = new List<BELibrary>();
+            string parameters = "regNo=" + GlobalStudent.regNo;
+            string xml = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("library", parameters), "root").InnerXml;
+            List<BELibrary> libraryFields = new List<BELibrary>();
 
             // A reply holding an <error> element leaves the list empty.
-            if (!json.Contains("<error>"))
+            if (!xml.Contains("<error>"))
             {
                 for (int i = 0; i < 40; i++)
                 {
-                    String newTrain = "subject" + i.ToString();
+                    String tagName = "subject" + i.ToString();
                     // Each item arrives as an <output>…</output> pair, so two replacements rename
                     // both its tags, e.g. the first becomes <subject0>…</subject0>. Only the first
                     // 40 items are renamed and read.
-                    json = ReplaceFirst(json, "<output>", $"<{newTrain}>");
-                    json = ReplaceFirst(json, "</output>", $"</{newTrain}>");
+                    xml = ReplaceFirst(xml, "<output>", $"<{tagName}>");
+                    xml = ReplaceFirst(xml, "</output>", $"</{tagName}>");
 
                 }
-                json = "<?xml version=\"1.0\"?>" + json;
+                xml = "<?xml version=\"1.0\"?>" + xml;
                 for (int i = 0; i < 40; i++)
                 {
-                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(json.Trim(), "subject" + i.ToString());
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(xml.Trim(), "subject" + i.ToString());
                     // Reading stops at the first subject index with no node list.
                     if (nodes == null)
                         break;
                     foreach (XmlNode node in nodes)
                     {
-                        BELibrary obj = new BELibrary();
+                        BELibrary libraryField = new BELibrary();
                         // A missing child element throws here, which OnAppearing shows as an
                         // alert.
-                        obj.fieldID = node["fieldID"].InnerText;
-                        obj.fieldName = node["fieldName"].InnerText;
-                        obj.total_books = node["total_books"].InnerText;
-                        documentTypeList.Add(obj);
+                        libraryField.fieldID = node["fieldID"].InnerText;
+                        libraryField.fieldName = node["fieldName"].InnerText;
+                        libraryField.total_books = node["total_books"].InnerText;
+                        libraryFields.Add(libraryField);
                     }
                 }
             }
 
 
 
-            return documentTypeList;
+            return libraryFields;
 
 
         }

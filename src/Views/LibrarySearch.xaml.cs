@@ -30,8 +30,8 @@ namespace TALVANIA.Views
             base.OnAppearing();
             try
             {
-                List<BEBook> list = await Task.Run(() => GetBooks());
-                lvBooks.ItemsSource = list;
+                List<BEBook> books = await Task.Run(() => GetBooks());
+                lvBooks.ItemsSource = books;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
 
@@ -46,22 +46,22 @@ namespace TALVANIA.Views
 
         public List<BEBook> GetBooks()
         {
-            string mess = "";
-            string strQuery = "";
+            string parameters = "";
+            string procedureName = "";
             if (g_type == 1)
             {
-                strQuery = "library_search_title";
-                mess = "regNo=" + GlobalStudent.regNo + "&title=" + Uri.EscapeDataString(g_paramenter);
+                procedureName = "library_search_title";
+                parameters = "regNo=" + GlobalStudent.regNo + "&title=" + Uri.EscapeDataString(g_paramenter);
             }
             else if (g_type == 2)
             {
-                strQuery = "library_search_isbn";
-                mess = "regNo=" + GlobalStudent.regNo + "&isbn=" + Uri.EscapeDataString(g_paramenter);
+                procedureName = "library_search_isbn";
+                parameters = "regNo=" + GlobalStudent.regNo + "&isbn=" + Uri.EscapeDataString(g_paramenter);
             }
             else if (g_type == 3)
             {
-                strQuery = "library_search_author";
-                mess = "regNo=" + GlobalStudent.regNo + "&author=" + Uri.EscapeDataString(g_paramenter);
+                procedureName = "library_search_author";
+                parameters = "regNo=" + GlobalStudent.regNo + "&author=" + Uri.EscapeDataString(g_paramenter);
             }
             else
             {
@@ -69,10 +69,10 @@ namespace TALVANIA.Views
                 return null;
             }
 
-            string reply = DBHelper.ExecuteWebServiceLinkWithJson(strQuery, mess);
+            string reply = DBHelper.ExecuteWebServiceLinkWithJson(procedureName, parameters);
             XmlNode node = JsonConvert.DeserializeXmlNode(reply, "root");
             string result = node.InnerXml;
-            List<BEBook> lst = new List<BEBook>();
+            List<BEBook> books = new List<BEBook>();
             // A reply holding an <error> element produces an empty list, not an exception.
             if (!(result.Contains("<error>")))
             {
@@ -81,9 +81,9 @@ namespace TALVANIA.Views
                 // and are not read.
                 for (int i = 0; i < 40; i++)
                 {
-                    string name1 = "subject" + i;
-                    result = ReplaceFirst(result, "<output>", "<" + name1 + ">");
-                    result = ReplaceFirst(result, "</output>", "</" + name1 + ">");
+                    string tagName = "subject" + i;
+                    result = ReplaceFirst(result, "<output>", "<" + tagName + ">");
+                    result = ReplaceFirst(result, "</output>", "</" + tagName + ">");
                 }
 
                 // The declaration is prepended only after renaming, so it is the first text of the
@@ -93,29 +93,29 @@ namespace TALVANIA.Views
                 for (int i = 0; i < 40; i++)
                 {
 
-                    string name = "subject" + i;
-                    XmlNodeList listNodes = DBHelper.ConvertStringToNodeList(result.Trim(), name);
+                    string tagName = "subject" + i;
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(result.Trim(), tagName);
                     // A null list means no later subjectN element exists, so the scan stops at the
                     // first missing index.
-                    if (listNodes == null)
+                    if (nodes == null)
                         break;
-                    foreach (XmlNode childNode in listNodes)
+                    foreach (XmlNode childNode in nodes)
                     {
-                        BEBook e = new BEBook();
+                        BEBook book = new BEBook();
                         // Every child element must be present; a missing one throws and the whole
                         // load fails into the alert in OnAppearing.
-                        e.bookID = childNode["bookID"].InnerText;
-                        e.title = childNode["title"].InnerText;
-                        e.authorName = childNode["authorName"].InnerText;
-                        e.isbn = childNode["isbn"].InnerText;
-                        e.fieldName = childNode["fieldName"].InnerText;
-                        e.fileName = childNode["fileName"].InnerText;
-                        lst.Add(e);
+                        book.bookID = childNode["bookID"].InnerText;
+                        book.title = childNode["title"].InnerText;
+                        book.authorName = childNode["authorName"].InnerText;
+                        book.isbn = childNode["isbn"].InnerText;
+                        book.fieldName = childNode["fieldName"].InnerText;
+                        book.fileName = childNode["fileName"].InnerText;
+                        books.Add(book);
                     }
                 }
             }
 
-            return lst;
+            return books;
 
 
         }
@@ -130,12 +130,12 @@ namespace TALVANIA.Views
         }
 
         [Obsolete]
-        void OnlinkTapped(object o, EventArgs e)
+        void OnlinkTapped(object sender, EventArgs e)
         {
 
             try
             {
-                Label label = (Label)o;
+                Label label = (Label)sender;
                 TapGestureRecognizer tgr = (TapGestureRecognizer)label.GestureRecognizers[0];
                 // The tapped label's first gesture recognizer carries the bound fileName, which
                 // must form an absolute URI or the alert shows.

@@ -27,13 +27,10 @@ namespace TALVANIA.Views
             {
                 SetTitle();
 
-                var resultlist = await Task.Run(() => GetSchedule());
+                var schedule = await Task.Run(() => GetSchedule());
 
-                // BindingContext is set twice to the same list; the ListView reads ItemsSource
-                // directly.
-                this.BindingContext = resultlist;
-                this.lvSchedule.ItemsSource = resultlist;
-                BindingContext = resultlist;
+                this.BindingContext = schedule;
+                this.lvSchedule.ItemsSource = schedule;
 
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
@@ -74,8 +71,7 @@ namespace TALVANIA.Views
             string parameters = "regNo=" + GlobalStudent.regNo + "&day=" + g_day;
             string result = DBHelper.ExecuteWebServiceLink("class_schedule", parameters);
 
-            List<BEDaySchedule> arryScheduleDetail = new List<BEDaySchedule>();
-            string inner_xml = result;
+            List<BEDaySchedule> schedule = new List<BEDaySchedule>();
 
 
             //Error 검사
@@ -87,36 +83,36 @@ namespace TALVANIA.Views
                 // Only digits 0 to 9 are handled; a tenth class tag would stay unparseable.
                 for (int i = 0; i < 10; i++)
                 {
-                    String strtag = "subject" + i.ToString();
-                    inner_xml = inner_xml.Replace("<" + i.ToString() + ">", "<" + strtag + ">");
-                    inner_xml = inner_xml.Replace("</" + i.ToString() + ">", "</" + strtag + ">");
+                    String tagName = "subject" + i.ToString();
+                    result = result.Replace("<" + i.ToString() + ">", "<" + tagName + ">");
+                    result = result.Replace("</" + i.ToString() + ">", "</" + tagName + ">");
                 }
 
                 for (int i = 0; i < 10; i++)
                 {
 
-                    XmlNodeList nodeList = DBHelper.ConvertStringToNodeList(inner_xml.Trim(), "subject" + i.ToString());
+                    XmlNodeList nodeList = DBHelper.ConvertStringToNodeList(result.Trim(), "subject" + i.ToString());
                     // A null list for one index stops the loop, so a gap in numbering drops every
                     // later class.
                     if (nodeList == null) break;
 
                     foreach (XmlNode inner in nodeList)
                     {
-                        BEDaySchedule items = new BEDaySchedule();
+                        BEDaySchedule daySchedule = new BEDaySchedule();
                         // Each subject node must contain day, class_number, subjectName and
                         // empName; a missing child makes the indexer return null and throws, which
                         // OnAppearing shows as an alert.
-                        items.day = inner["day"].InnerText;
-                        items.class_number = inner["class_number"].InnerText;
-                        items.subjectName = inner["subjectName"].InnerText;
-                        items.empName = inner["empName"].InnerText;
-                        arryScheduleDetail.Add(items);
+                        daySchedule.day = inner["day"].InnerText;
+                        daySchedule.class_number = inner["class_number"].InnerText;
+                        daySchedule.subjectName = inner["subjectName"].InnerText;
+                        daySchedule.empName = inner["empName"].InnerText;
+                        schedule.Add(daySchedule);
                     }
 
                 }
             }
 
-            return arryScheduleDetail;
+            return schedule;
         }
 
     }

@@ -37,47 +37,47 @@ namespace TALVANIA.Views
 
         public List<BEStudent> getsudentbyAPI()
         {
-            string queryString = "regNo=" + GlobalStudent.regNo;
-            string sResult = "";
-            List<BEStudent> studentStudent = new List<BEStudent>();
+            string parameters = "regNo=" + GlobalStudent.regNo;
+            string reply = "";
+            List<BEStudent> students = new List<BEStudent>();
 
             try
             {
-                sResult = DBHelper.ExecuteWebServiceLink("student_info", queryString);
+                reply = DBHelper.ExecuteWebServiceLink("student_info", parameters);
                 // A reply holding an <error> element yields an empty list and no alert.
-                if (!sResult.Contains("<error>"))
+                if (!reply.Contains("<error>"))
                 {
                     // The service returns each record under an element named "0", which is not a
                     // valid XML name, so it is renamed to student_Info before parsing and the node
                     // list is selected by that name.
-                    XmlNodeList oNodeList = DBHelper.ConvertStringToNodeList(sResult.Replace("<0>", "<student_Info>").Replace("</0>", "</student_Info>"), "student_Info");
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(reply.Replace("<0>", "<student_Info>").Replace("</0>", "</student_Info>"), "student_Info");
 
-                    foreach (XmlNode node in oNodeList)
+                    foreach (XmlNode node in nodes)
                     {
-                        BEStudent kobj = new BEStudent();
+                        BEStudent student = new BEStudent();
                         // Each indexer returns null when the element is absent, so a missing field
                         // throws and lands in the catch.
-                        kobj.kankorStudentID = node["kankorStudentID"].InnerText;
-                        kobj.regNo = node["regNo"].InnerText;
-                        kobj.studentName = node["studentName"].InnerText;
-                        kobj.fatherName = node["fatherName"].InnerText;
-                        kobj.grandFatherName = node["grandFatherName"].InnerText;
-                        kobj.contact = node["contact"].InnerText;
-                        kobj.email = node["email"].InnerText;
-                        kobj.tazkera = node["tazkera"].InnerText;
-                        kobj.dateOfBirth = node["dateOfBirth"].InnerText;
+                        student.kankorStudentID = node["kankorStudentID"].InnerText;
+                        student.regNo = node["regNo"].InnerText;
+                        student.studentName = node["studentName"].InnerText;
+                        student.fatherName = node["fatherName"].InnerText;
+                        student.grandFatherName = node["grandFatherName"].InnerText;
+                        student.contact = node["contact"].InnerText;
+                        student.email = node["email"].InnerText;
+                        student.tazkera = node["tazkera"].InnerText;
+                        student.dateOfBirth = node["dateOfBirth"].InnerText;
                         // The stored picture path is appended to a fixed host to form the image
                         // URL.
-                        kobj.picture = "http://mis.campus.example//" + node["picture"].InnerText;
-                        kobj.gender = node["gender"].InnerText;
-                        kobj.programName = node["programName"].InnerText;
-                        kobj.programID = node["programID"].InnerText;
-                        kobj.batchID = node["batchID"].InnerText;
-                        kobj.shift = node["shift"].InnerText;
-                        kobj.section = node["section"].InnerText;
-                        kobj.semester = node["semester"].InnerText;
+                        student.picture = "http://mis.campus.example//" + node["picture"].InnerText;
+                        student.gender = node["gender"].InnerText;
+                        student.programName = node["programName"].InnerText;
+                        student.programID = node["programID"].InnerText;
+                        student.batchID = node["batchID"].InnerText;
+                        student.shift = node["shift"].InnerText;
+                        student.section = node["section"].InnerText;
+                        student.semester = node["semester"].InnerText;
 
-                        studentStudent.Add(kobj);
+                        students.Add(student);
                     }
                 }
 
@@ -87,7 +87,7 @@ namespace TALVANIA.Views
                 DisplayAlert("Alert", ex.Message, "OK");
             }
 
-            return studentStudent;
+            return students;
         }
 
     }

@@ -14,7 +14,7 @@ namespace TALVANIA.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Assignment : ContentPage
     {
-        BEAssignment obj;
+        BEAssignment selectedAssignment;
 
         public Assignment()
         {
@@ -27,10 +27,10 @@ namespace TALVANIA.Views
 
             try
             {
-                List<BEAssignment> ls = await Task.Run(() => GetAssignment());
+                List<BEAssignment> assignments = await Task.Run(() => GetAssignment());
 
-                lvAssignments.ItemsSource = ls;
-                BindingContext = ls;
+                lvAssignments.ItemsSource = assignments;
+                BindingContext = assignments;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
@@ -46,10 +46,10 @@ namespace TALVANIA.Views
         {
 
             string info = "regNo=" + GlobalStudent.regNo + "&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
-            var obj2 = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("assignment_view", info), "root");
-            string xmlStr = obj2.InnerXml;
+            var replyXml = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("assignment_view", info), "root");
+            string xmlStr = replyXml.InnerXml;
 
-            List<BEAssignment> ls = new List<BEAssignment>();
+            List<BEAssignment> assignments = new List<BEAssignment>();
             // A reply holding an <error> element produces an empty list rather than an exception.
             if (!xmlStr.Contains("<error>"))
             {
@@ -69,57 +69,57 @@ namespace TALVANIA.Views
                 // numbered without gaps.
                 for (int i = 0; i < 20; i++)
                 {
-                    XmlNodeList nl = DBHelper.ConvertStringToNodeList(xmlStr.Trim(), "subject" + i);
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(xmlStr.Trim(), "subject" + i);
 
-                    if (nl == null)
+                    if (nodes == null)
                         break;
 
-                    foreach (XmlNode node in nl)
+                    foreach (XmlNode node in nodes)
                     {
-                        BEAssignment obj = new BEAssignment();
-                        obj.assignmentID = node["assignmentID"].InnerText;
-                        obj.assignmentNo = node["assignmentNo"].InnerText;
-                        obj.fileName = node["fileName"].InnerText;
-                        obj.description = node["description"].InnerText;
-                        obj.deadline = node["deadline"].InnerText;
-                        obj.date = node["date"].InnerText;
+                        BEAssignment assignment = new BEAssignment();
+                        assignment.assignmentID = node["assignmentID"].InnerText;
+                        assignment.assignmentNo = node["assignmentNo"].InnerText;
+                        assignment.fileName = node["fileName"].InnerText;
+                        assignment.description = node["description"].InnerText;
+                        assignment.deadline = node["deadline"].InnerText;
+                        assignment.date = node["date"].InnerText;
 
                         // Makes one more assignment_answer request for every assignment, so the
                         // page loads with 1 + N requests.
-                        obj.BEAssignment_Submitted = GetAssignmentSubmitted(obj.assignmentID);
+                        assignment.BEAssignment_Submitted = GetAssignmentSubmitted(assignment.assignmentID);
 
                         // Compared by calendar day only, so an assignment stays open through the
                         // whole deadline day and is locked from the next day. A deadline that
                         // cannot be parsed throws, and OnAppearing then shows the message instead
                         // of a list.
-                        if (Convert.ToDateTime(obj.deadline).Date >= Convert.ToDateTime(DateTime.Now).Date)
-                            obj.datepassed = false;
+                        if (Convert.ToDateTime(assignment.deadline).Date >= DateTime.Now.Date)
+                            assignment.datepassed = false;
                         else
-                            obj.datepassed = true;
+                            assignment.datepassed = true;
 
-                        ls.Add(obj);
+                        assignments.Add(assignment);
                     }
                 }
 
             }
 
-            return ls;
+            return assignments;
         }
 
         public BEAssignmentSubmitted GetAssignmentSubmitted(string assignmentID)
         {
             string info = "regNo=" + GlobalStudent.regNo + "&assignmentID=" + assignmentID;
-            var obj2 = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("assignment_answer", info), "root");
-            string xmlStr = obj2.InnerXml;
+            var replyXml = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("assignment_answer", info), "root");
+            string xmlStr = replyXml.InnerXml;
 
             BEAssignmentSubmitted model = new BEAssignmentSubmitted();
-            bool istxt = xmlStr.Contains("<error>");
+            bool isError = xmlStr.Contains("<error>");
             // A submitStatus of "No" is treated as not submitted. The model then carries only
             // the assignment ID, which the Submit tap passes on.
-            bool isno = xmlStr.Contains("<submitStatus>No</submitStatus>");
+            bool isNotSubmitted = xmlStr.Contains("<submitStatus>No</submitStatus>");
 
 
-            if (!istxt && !isno)
+            if (!isError && !isNotSubmitted)
             {
                 for (int i = 0; i < 2; i++)
                 {
@@ -133,11 +133,11 @@ namespace TALVANIA.Views
                 // Only subject0 is read. If several nodes share it, the last one's values remain.
                 for (int i = 0; i < 1; i++)
                 {
-                    XmlNodeList nl = DBHelper.ConvertStringToNodeList(xmlStr.Trim(), "subject" + i);
-                    if (nl == null)
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(xmlStr.Trim(), "subject" + i);
+                    if (nodes == null)
                         break;
 
-                    foreach (XmlNode node in nl)
+                    foreach (XmlNode node in nodes)
                     {
 
                         model.answerID = node["answerID"].InnerText;
@@ -178,7 +178,7 @@ namespace TALVANIA.Views
 
         void OnListItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            obj = (BEAssignment)e.SelectedItem;
+            selectedAssignment = (BEAssignment)e.SelectedItem;
         }
 
         async void OnSubmitlinkTapped(object sender, System.EventArgs e)
@@ -194,7 +194,7 @@ namespace TALVANIA.Views
                     // The CommandParameter is the item's BEAssignment_Submitted, which always has
                     // assignmentID set.
                     var data = (BEAssignmentSubmitted)((TapGestureRecognizer)label.GestureRecognizers[0]).CommandParameter;
-                    await Navigation.PushAsync(new AssignmentSubmit(data.assignmentID.ToString()));
+                    await Navigation.PushAsync(new AssignmentSubmit(data.assignmentID));
 
                 }
                 else if (label.Text == "View Assignment")

@@ -50,18 +50,18 @@ namespace TALVANIA.Views
                 isloading.IsRunning = true;
                 isloading.IsVisible = true;
                 var baseUrl = "http://lms.university.example/api_assignment_file.php";
-                var request = await httpClient.PostAsync(baseUrl, formData);
-                lblPath.Text = await request.Content.ReadAsStringAsync();
+                var response = await httpClient.PostAsync(baseUrl, formData);
+                lblPath.Text = await response.Content.ReadAsStringAsync();
                 if (lblPath.Text.Trim().Contains("success"))
                 {
-                    string parameter = "regNo=" + GlobalStudent.regNo + "&assignmentID=" + g_assigmentID + "&answer=" + Uri.EscapeDataString(txtDetails.Text ?? ""); ;
-                    string apiIP = "http://lms.university.example/api_assignment_insert?" + parameter;
+                    string parameter = "regNo=" + GlobalStudent.regNo + "&assignmentID=" + g_assigmentID + "&answer=" + Uri.EscapeDataString(txtDetails.Text ?? "");
+                    string insertUrl = "http://lms.university.example/api_assignment_insert?" + parameter;
                     using (WebClient wc = new WebClient())
                     {
 
                         wc.Encoding = Encoding.UTF8;
                         wc.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-                        await Task.Run(() => wc.UploadString(apiIP, ""));
+                        await Task.Run(() => wc.UploadString(insertUrl, ""));
                     }
 
 
@@ -101,7 +101,7 @@ namespace TALVANIA.Views
                 filename = filedata.FileName;
                 lblPath.Text = filedata.FilePath;
 
-                ByteArrayContent fileContent = new ByteArrayContent(data.ToArray());
+                ByteArrayContent fileContent = new ByteArrayContent(data);
                 fileContent.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
                 {
                     Name = "file",

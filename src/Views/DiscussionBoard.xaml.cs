@@ -23,10 +23,9 @@ namespace TALVANIA.Views
             base.OnAppearing();
             try
             {
-                List<TALVANIA.Models.BEDiscussionBoard> DiscussionBoard = await Task.Run(() => GetDiscussionBoard());
-                this.BindingContext = DiscussionBoard;
-                lvDiscussionBoard.ItemsSource = DiscussionBoard;
-                this.BindingContext = DiscussionBoard;
+                List<BEDiscussionBoard> topics = await Task.Run(() => GetDiscussionBoard());
+                this.BindingContext = topics;
+                lvDiscussionBoard.ItemsSource = topics;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
 
@@ -43,20 +42,20 @@ namespace TALVANIA.Views
 
         private async void OnListItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var selecteditem = (TALVANIA.Models.BEDiscussionBoard)e.SelectedItem;
+            var selecteditem = (BEDiscussionBoard)e.SelectedItem;
             var des = Convert.ToInt32(selecteditem?.gdbID);
             if (selecteditem != null)
             {
-                TALVANIA.Models.GlobalStudent.DiscussionBoard_Description = selecteditem.description;
-                TALVANIA.Models.GlobalStudent.DiscussionBoard_Tilte = selecteditem.title;
+                GlobalStudent.DiscussionBoard_Description = selecteditem.description;
+                GlobalStudent.DiscussionBoard_Tilte = selecteditem.title;
                 await Navigation.PushAsync(new DiscussionBoardComments(selecteditem));
             }
         }
-        public List<TALVANIA.Models.BEDiscussionBoard> GetDiscussionBoard()
+        public List<BEDiscussionBoard> GetDiscussionBoard()
         {
-            string _requestParameter = "regNo=" + TALVANIA.Models.GlobalStudent.regNo + "&" + "classID=" + TALVANIA.Models.GlobalStudent.MySubject_classID + "&" + "subjectID=" + TALVANIA.Models.GlobalStudent.MySubject_subjectID + "&" + "empID=" + TALVANIA.Models.GlobalStudent.MySubject_empID;
+            string _requestParameter = "regNo=" + GlobalStudent.regNo + "&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
             string _result = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("gdb_topic", _requestParameter), "root").InnerXml;
-            List<TALVANIA.Models.BEDiscussionBoard> DiscussionBoard = new List<TALVANIA.Models.BEDiscussionBoard>();
+            List<BEDiscussionBoard> topics = new List<BEDiscussionBoard>();
             // A reply holding an <error> element yields an empty list.
             if (!_result.Contains("<error>"))
             {
@@ -82,21 +81,21 @@ namespace TALVANIA.Views
                     if (_nodeList == null) break;
                     foreach (XmlNode _xnode in _nodeList)
                     {
-                        BEDiscussionBoard _beStudentSubject = new BEDiscussionBoard();
+                        BEDiscussionBoard topic = new BEDiscussionBoard();
                         // All six child elements must exist; a missing one throws, which
                         // OnAppearing shows as an alert.
-                        _beStudentSubject.gdbID = _xnode["gdbID"].InnerText;
-                        _beStudentSubject.empID = _xnode["empID"].InnerText;
-                        _beStudentSubject.startDate = _xnode["startDate"].InnerText;
-                        _beStudentSubject.endDate = _xnode["endDate"].InnerText;
-                        _beStudentSubject.title = _xnode["title"].InnerText;
-                        _beStudentSubject.description = _xnode["description"].InnerText;
-                        DiscussionBoard.Add(_beStudentSubject);
+                        topic.gdbID = _xnode["gdbID"].InnerText;
+                        topic.empID = _xnode["empID"].InnerText;
+                        topic.startDate = _xnode["startDate"].InnerText;
+                        topic.endDate = _xnode["endDate"].InnerText;
+                        topic.title = _xnode["title"].InnerText;
+                        topic.description = _xnode["description"].InnerText;
+                        topics.Add(topic);
                     }
                 }
 
             }
-            return DiscussionBoard;
+            return topics;
         }
 
         /// <summary>

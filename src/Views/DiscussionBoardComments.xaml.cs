@@ -14,10 +14,10 @@ namespace TALVANIA.Views
     public partial class DiscussionBoardComments : ContentPage
     {
         BEDiscussionBoard g_DiscussionBoard;
-        public DiscussionBoardComments(BEDiscussionBoard obj)
+        public DiscussionBoardComments(BEDiscussionBoard topic)
         {
             InitializeComponent();
-            g_DiscussionBoard = obj;
+            g_DiscussionBoard = topic;
         }
 
         protected override async void OnAppearing()
@@ -57,13 +57,13 @@ namespace TALVANIA.Views
 
         private List<BEDiscussionBoardComments> GetBEDiscussionBoardComments()
         {
-            string par = "regNo=" + GlobalStudent.regNo + "&gdbID=" + g_DiscussionBoard.gdbID.ToString();
+            string parameters = "regNo=" + GlobalStudent.regNo + "&gdbID=" + g_DiscussionBoard.gdbID.ToString();
 
-            // The JSON reply is turned into XML under a "root" element. Any reply whose text
-            // contains "error", even inside a comment body, yields an empty list.
-            string strData = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("gdb_live", par), "root").InnerXml;
+            // The JSON reply is turned into XML under a "root" element. A reply holding an
+            // <error> element yields an empty list.
+            string strData = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("gdb_live", parameters), "root").InnerXml;
 
-            List<BEDiscussionBoardComments> ol = new List<BEDiscussionBoardComments>();
+            List<BEDiscussionBoardComments> comments = new List<BEDiscussionBoardComments>();
             if (!strData.Contains("<error>"))
             {
                 // Each pass renames the next two "output" tags (an opening and its closing tag) to
@@ -71,36 +71,36 @@ namespace TALVANIA.Views
                 // records are read; any beyond that keep the name "output" and are never listed.
                 for (int i = 0; i < 40; i++)
                 {
-                    string newstr = "subject" + i.ToString();
-                    strData = ReplaceFirst(strData, "<output>", "<" + newstr + ">");
-                    strData = ReplaceFirst(strData, "</output>", "</" + newstr + ">");
+                    string tagName = "subject" + i.ToString();
+                    strData = ReplaceFirst(strData, "<output>", "<" + tagName + ">");
+                    strData = ReplaceFirst(strData, "</output>", "</" + tagName + ">");
                 }
                 strData = "<?xml version=\"1.0\"?>" + strData;
                 strData = strData.Replace("?xml version=\"1.0\"?", "?xml version=\"1.0\" encoding=\"UTF - 8\"?");
                 strData = strData.Replace("&amp;nbsp;", "");
                 for (int i = 0; i < 40; i++)
                 {
-                    var send = DBHelper.ConvertStringToNodeList(strData, "subject" + i.ToString());
+                    var nodes = DBHelper.ConvertStringToNodeList(strData, "subject" + i.ToString());
                     // Stops at the first index that returns no node list, so the records must be
                     // numbered without gaps.
-                    if (send == null)
+                    if (nodes == null)
                         break;
-                    foreach (System.Xml.XmlNode node in send)
+                    foreach (System.Xml.XmlNode node in nodes)
                     {
-                        BEDiscussionBoardComments lo = new BEDiscussionBoardComments();
+                        BEDiscussionBoardComments comment = new BEDiscussionBoardComments();
                         // The indexer returns null for a missing child element, so a record
                         // without any of these five fields throws here, and OnAppearing shows that
                         // error as an alert.
-                        lo.description = node["description"].InnerText;
-                        lo.date = node["date"].InnerText;
-                        lo.userType = node["userType"].InnerText;
-                        lo.userID = node["userID"].InnerText;
-                        lo.userName = node["userName"].InnerText;
-                        ol.Add(lo);
+                        comment.description = node["description"].InnerText;
+                        comment.date = node["date"].InnerText;
+                        comment.userType = node["userType"].InnerText;
+                        comment.userID = node["userID"].InnerText;
+                        comment.userName = node["userName"].InnerText;
+                        comments.Add(comment);
                     }
                 }
             }
-            return ol;
+            return comments;
         }
         string ReplaceFirst(string text, string search, string replace)
         {

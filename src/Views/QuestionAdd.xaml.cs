@@ -44,9 +44,9 @@ namespace TALVANIA.Views
             try
             {
 
-                List<BECourse> allItems = await Task.Run(() => GetCourses());
+                List<BECourse> courses = await Task.Run(() => GetCourses());
 
-                pkr.ItemsSource = allItems;
+                pkr.ItemsSource = courses;
                 pkr.SelectedIndex = 0;
             }
             catch (Exception)
@@ -62,8 +62,8 @@ namespace TALVANIA.Views
 
             try
             {
-                string parm = "regNo=" + GlobalStudent.regNo + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID + "&q=" + Uri.EscapeDataString(txtQuestion.Text.ToString());
-                string reply = await Task.Run(() => DBHelper.ExecuteWebServiceLink("question_insert", parm));
+                string parameters = "regNo=" + GlobalStudent.regNo + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID + "&q=" + Uri.EscapeDataString(txtQuestion.Text);
+                string reply = await Task.Run(() => DBHelper.ExecuteWebServiceLink("question_insert", parameters));
                 
                 if (!reply.Contains("<error>"))
                     await Navigation.PopAsync();
@@ -81,43 +81,43 @@ namespace TALVANIA.Views
 
         public List<BECourse> GetCourses()
         {
-            string parm = "regNo=" + GlobalStudent.regNo;
+            string parameters = "regNo=" + GlobalStudent.regNo;
             // The JSON reply is wrapped in a "root" element so it converts to one XML document.
-            string sss = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("subject_info", parm), "root").InnerXml;
-            List<BECourse> allItems = new List<BECourse>();
+            string xml = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("subject_info", parameters), "root").InnerXml;
+            List<BECourse> courses = new List<BECourse>();
             // A reply holding an <error> element gives an empty list.
-            if (!sss.Contains("<error>"))
+            if (!xml.Contains("<error>"))
             {
-                for (int w = 0; w < 40; w++)
+                for (int i = 0; i < 40; i++)
                 {
-                    string www = "subject" + w.ToString();
+                    string tagName = "subject" + i.ToString();
                     // Each pass renames the next opening and closing "output" tags, so
                     // <output>..</output><output> becomes <subject0>..</subject0><subject1>. Only
                     // the first 40 entries get unique names.
-                    sss = ReplaceFirst(sss, "<output>", "<" + www + ">");
-                    sss = ReplaceFirst(sss, "</output>", "</" + www + ">");
+                    xml = ReplaceFirst(xml, "<output>", "<" + tagName + ">");
+                    xml = ReplaceFirst(xml, "</output>", "</" + tagName + ">");
                 }
-                sss = @"<?xml version=""1.0""?>" + sss;
+                xml = @"<?xml version=""1.0""?>" + xml;
 
-                for (int x = 0; x < 40; x++)
+                for (int i = 0; i < 40; i++)
                 {
                     // Reading stops at the first subjectN index with no list.
-                    XmlNodeList nodelist = DBHelper.ConvertStringToNodeList(sss.Trim(), "subject" + x.ToString());
-                    if (nodelist == null)
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(xml.Trim(), "subject" + i.ToString());
+                    if (nodes == null)
                         break;
-                    foreach (XmlNode node in nodelist)
+                    foreach (XmlNode node in nodes)
                     {
-                        BECourse itmm = new BECourse();
-                        itmm.subjectID = Convert.ToInt32(node["subjectID"].InnerText);
-                        itmm.subjectName = node["subjectName"].InnerText;
-                        itmm.empID = node["empID"].InnerText;
-                        itmm.empName = node["empName"].InnerText;
-                        itmm.classID = node["classID"].InnerText;
-                        allItems.Add(itmm);
+                        BECourse course = new BECourse();
+                        course.subjectID = Convert.ToInt32(node["subjectID"].InnerText);
+                        course.subjectName = node["subjectName"].InnerText;
+                        course.empID = node["empID"].InnerText;
+                        course.empName = node["empName"].InnerText;
+                        course.classID = node["classID"].InnerText;
+                        courses.Add(course);
                     }
                 }
             }
-            return allItems;
+            return courses;
         }
 
         private string ReplaceFirst(string text, string search, string replace)

@@ -44,9 +44,9 @@ namespace TALVANIA.Views
 
         public List<BEQuestion> GetQuestion()
         {
-            string Params = "regNo=" + GlobalStudent.regNo + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
+            string parameters = "regNo=" + GlobalStudent.regNo + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
 
-            string response = DBHelper.ExecuteWebServiceLink("question_view", Params);
+            string response = DBHelper.ExecuteWebServiceLink("question_view", parameters);
             response = response.Replace("<fileLocation>" + @"http://portal.example/study-files/" + "</fileLocation>", "");
             List<BEQuestion> questions = new List<BEQuestion>();
             // A reply holding an <error> element yields an empty list.
@@ -63,13 +63,13 @@ namespace TALVANIA.Views
 
                 for (int i = 0; i < 40; i++)
                 {
-                    XmlNodeList subList = DBHelper.ConvertStringToNodeList(response.Trim(), "subject" + i);
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(response.Trim(), "subject" + i);
 
                     // A null list ends the scan, so no higher index is read after a gap.
-                    if (subList == null)
+                    if (nodes == null)
                         break;
 
-                    foreach (XmlNode item in subList)
+                    foreach (XmlNode item in nodes)
                     {
                         BEQuestion question = new BEQuestion();
                         // A missing child element makes the indexer return null and throws here,
@@ -106,14 +106,13 @@ namespace TALVANIA.Views
         {
             try
             {
-                BEQuestion rtw = (BEQuestion)e.SelectedItem;
+                BEQuestion question = (BEQuestion)e.SelectedItem;
 
                 // The selected item is null when the selection is cleared.
-                if (rtw != null)
+                if (question != null)
                 {
 
-                    BEQuestion Res = rtw;
-                    await Navigation.PushAsync(new QuestionDetails(Res));
+                    await Navigation.PushAsync(new QuestionDetails(question));
 
                 }
             }

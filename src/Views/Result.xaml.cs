@@ -21,8 +21,8 @@ namespace TALVANIA.Views
             base.OnAppearing();
             try
             {
-                List<BEResult> savedAssignments = await Task.Run(() => GetResult());
-                lvResults.ItemsSource = savedAssignments;
+                List<BEResult> results = await Task.Run(() => GetResult());
+                lvResults.ItemsSource = results;
                 isloading.IsRunning = false;
                 isloading.IsVisible = false;
             }
@@ -39,45 +39,44 @@ namespace TALVANIA.Views
         {
             string parameters = "regNo=" + GlobalStudent.regNo;
 
-            string result = DBHelper.ExecuteWebServiceLink("result", parameters);
-            List<BEResult> getResults = new List<BEResult>();
+            string reply = DBHelper.ExecuteWebServiceLink("result", parameters);
+            List<BEResult> results = new List<BEResult>();
             // A reply holding an <error> element gives an empty list.
-            if (!result.Contains("<error>"))
+            if (!reply.Contains("<error>"))
             {
-                string result9000 = result;
                 // XML element names cannot start with a digit, so the numbered tags <0> to <9> are
                 // renamed to <subject0> to <subject9> before parsing. Only these ten groups are
                 // handled.
                 for (int i = 0; i < 10; i++)
                 {
                     string subject = "subject" + i.ToString();
-                    result9000 = result9000.Replace("<" +
+                    reply = reply.Replace("<" +
                      i.ToString() + ">", "<" + subject + ">");
-                    result9000 = result9000.Replace("</" +
+                    reply = reply.Replace("</" +
                     i.ToString() + ">", "</" + subject + ">");
                 }
                 for (int i = 0; i < 10; i++)
                 {
-                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(result9000.Trim(), "subject" + i.ToString());
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(reply.Trim(), "subject" + i.ToString());
                     // Stops at the first missing group, so a gap in the numbering leaves later
                     // groups unread.
                     if (nodes == null) { break; }
                     foreach (XmlNode node in nodes)
                     {
 
-                        BEResult kMResult = new BEResult();
+                        BEResult result = new BEResult();
                         // A record without one of these children throws, which surfaces as the
                         // alert in OnAppearing.
-                        kMResult.semester = node["semester"].InnerText;
-                        kMResult.resultDate = node["resultDate"].InnerText;
-                        kMResult.fileName = node["fileName"].InnerText;
-                        getResults.Add(kMResult);
+                        result.semester = node["semester"].InnerText;
+                        result.resultDate = node["resultDate"].InnerText;
+                        result.fileName = node["fileName"].InnerText;
+                        results.Add(result);
 
                     }
                 }
 
             }
-            return getResults;
+            return results;
         }
         private string ReplaceFirst(string text, string search, string replace)
         {
@@ -98,8 +97,8 @@ namespace TALVANIA.Views
             {
                 // Relies on the template's tap recognizer being the label's first one. Its
                 // parameter is fileName, which must be an absolute URI.
-                var cmnd = ((Label)sender).GestureRecognizers[0];
-                var param = ((TapGestureRecognizer)cmnd).CommandParameter;
+                var recognizer = ((Label)sender).GestureRecognizers[0];
+                var param = ((TapGestureRecognizer)recognizer).CommandParameter;
                 String link = param.ToString();
 
                 Uri uri = new Uri(link);

@@ -37,15 +37,15 @@ namespace TALVANIA.Views
 
         public List<BESubjectAttendance> getAttendancebyAPI()
         {
-            string WC_data = "regNo=" + GlobalStudent.regNo + "&subjectID=" + GlobalStudent.MySubject_subjectID;
+            string parameters = "regNo=" + GlobalStudent.regNo + "&subjectID=" + GlobalStudent.MySubject_subjectID;
 
-            List<BESubjectAttendance> attend = new List<BESubjectAttendance>();
+            List<BESubjectAttendance> attendance = new List<BESubjectAttendance>();
 
             try
             {
                 // The JSON reply is turned into XML under a "root" element so it can be read as a
                 // node list below.
-                string all_Data = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("student_attendance", WC_data), "root").InnerXml;
+                string all_Data = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("student_attendance", parameters), "root").InnerXml;
 
                 // A reply holding an <error> element skips parsing and yields an empty list, with
                 // no alert shown.
@@ -67,16 +67,16 @@ namespace TALVANIA.Views
                     {
                         foreach (XmlNode node in nodeList)
                         {
-                            BESubjectAttendance temp_obj = new BESubjectAttendance();
+                            BESubjectAttendance subjectAttendance = new BESubjectAttendance();
                             // A missing child element makes the indexer return null, and the
                             // exception is shown in the alert.
-                            temp_obj.subjectName = node["subjectName"].InnerText;
-                            temp_obj.totalClass = node["totalClass"].InnerText;
-                            temp_obj.present = node["present"].InnerText;
-                            temp_obj.absent = node["absent"].InnerText;
-                            temp_obj.leave = node["leave"].InnerText;
-                            temp_obj.percentage = node["percentage"].InnerText;
-                            attend.Add(temp_obj);
+                            subjectAttendance.subjectName = node["subjectName"].InnerText;
+                            subjectAttendance.totalClass = node["totalClass"].InnerText;
+                            subjectAttendance.present = node["present"].InnerText;
+                            subjectAttendance.absent = node["absent"].InnerText;
+                            subjectAttendance.leave = node["leave"].InnerText;
+                            subjectAttendance.percentage = node["percentage"].InnerText;
+                            attendance.Add(subjectAttendance);
                         }
                     }
                 }
@@ -87,7 +87,7 @@ namespace TALVANIA.Views
                 DisplayAlert("Alert", ex.Message, "OK");
             }
 
-            return attend;
+            return attendance;
         }
         private string ReplaceFirst(string text, string search, string replace)
         {

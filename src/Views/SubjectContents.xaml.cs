@@ -39,12 +39,12 @@ namespace TALVANIA.Views
         }
         public List<BESubjectContents> GetCourseContents()
         {
-            List<BESubjectContents> getCourseContentBySubjectID = new List<BESubjectContents>();
+            List<BESubjectContents> contents = new List<BESubjectContents>();
             try
             {
-                String input = "subjectID=" + GlobalStudent.MySubject_subjectID;
-                XmlNode node = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("subject_contents", input), "root");
-                String result = node.InnerXml;
+                String parameters = "subjectID=" + GlobalStudent.MySubject_subjectID;
+                XmlNode replyXml = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("subject_contents", parameters), "root");
+                String result = replyXml.InnerXml;
 
                 // A reply holding an <error> element drops the whole result and leaves an empty
                 // list.
@@ -53,20 +53,20 @@ namespace TALVANIA.Views
                     // An XML declaration is prepended before the text is converted into a node
                     // list.
                     result = "<?xml version=\"1.0\"?>" + result;
-                    XmlNodeList getView = DBHelper.ConvertStringToNodeList(result.Trim(), "output");
-                    if (getView != null)
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(result.Trim(), "output");
+                    if (nodes != null)
                     {
-                        foreach (XmlNode labelNode in getView)
+                        foreach (XmlNode node in nodes)
                         {
-                            BESubjectContents labelList = new BESubjectContents();
+                            BESubjectContents content = new BESubjectContents();
                             // Each output node must have all five child elements; a missing one
                             // throws, the alert shows, and the entries already added are still
                             // returned.
-                            labelList.subjectID = labelNode["subjectID"].InnerText;
-                            labelList.subjectName = labelNode["subjectName"].InnerText;
-                            labelList.subjectCode = labelNode["subjectCode"].InnerText;
-                            labelList.creditHours = labelNode["creditHours"].InnerText;
-                            String subjectContents = labelNode["subjectContents"].InnerText;
+                            content.subjectID = node["subjectID"].InnerText;
+                            content.subjectName = node["subjectName"].InnerText;
+                            content.subjectCode = node["subjectCode"].InnerText;
+                            content.creditHours = node["creditHours"].InnerText;
+                            String subjectContents = node["subjectContents"].InnerText;
 
                             // The HTML entities are turned back into characters, "&amp;" last.
                             subjectContents = subjectContents.Replace("&lt;", "<");
@@ -74,8 +74,8 @@ namespace TALVANIA.Views
                             subjectContents = subjectContents.Replace("&nbsp;", " ");
                             subjectContents = subjectContents.Replace("&amp;", "&");
 
-                            labelList.subjectContents = subjectContents;
-                            getCourseContentBySubjectID.Add(labelList);
+                            content.subjectContents = subjectContents;
+                            contents.Add(content);
                         }
                     }
                 }
@@ -86,7 +86,7 @@ namespace TALVANIA.Views
                 // the failure.
                 DisplayAlert("Alert", ex.Message, "OK");
             }
-            return getCourseContentBySubjectID;
+            return contents;
         }
     }
 }

@@ -26,10 +26,10 @@ namespace TALVANIA.Views
         /// </summary>
         public List<BESubjectContents> GetCourseContents()
         {
-            string myParams = "subjectID=" + GlobalStudent.subjectID_selectedsubject.ToString();
+            string parameters = "subjectID=" + GlobalStudent.subjectID_selectedsubject.ToString();
             // Putting the JSON reply under a "root" element turns it into XML that can be read as
             // nodes.
-            string json_subject_contents = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("subject_contents", myParams), "root").InnerXml;
+            string json_subject_contents = JsonConvert.DeserializeXmlNode(DBHelper.ExecuteWebServiceLinkWithJson("subject_contents", parameters), "root").InnerXml;
 
             List<BESubjectContents> list = new List<BESubjectContents>();
             json_subject_contents = "<?xml version=\"1.0\"?>" + json_subject_contents;
@@ -44,15 +44,15 @@ namespace TALVANIA.Views
                     objSubject.subjectName = node["subjectName"].InnerText;
                     objSubject.subjectCode = node["subjectCode"].InnerText;
                     objSubject.creditHours = node["creditHours"].InnerText;
-                    String SubjectContents = node["subjectContents"].InnerText;
+                    String contents = node["subjectContents"].InnerText;
                     // Only &lt; and &gt; are unescaped so the contents render as HTML.
-                    SubjectContents = SubjectContents.Replace("&lt;", "<");
-                    SubjectContents = SubjectContents.Replace("&gt;", ">");
-                    objSubject.subjectContents = SubjectContents;
+                    contents = contents.Replace("&lt;", "<");
+                    contents = contents.Replace("&gt;", ">");
+                    objSubject.subjectContents = contents;
                     list.Add(objSubject);
                     // This is set on every pass, so the web view shows the last subject's
                     // contents.
-                    web.Source = new HtmlWebViewSource { Html = SubjectContents };
+                    web.Source = new HtmlWebViewSource { Html = contents };
                 }
             }
 

@@ -36,24 +36,24 @@ namespace TALVANIA.Views
         }
         public List<BEStudyMeterial> GetMeterials()
         {
-            string str = "type=6&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
-            string ExecuteWebServiceLink = DBHelper.ExecuteWebServiceLink("materials_links", str);
+            string parameters = "type=6&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
+            string reply = DBHelper.ExecuteWebServiceLink("materials_links", parameters);
             // The base location is dropped here and added back when a link is tapped.
-            ExecuteWebServiceLink = ExecuteWebServiceLink.Replace("<fileLocation>http://mis.campus.example/study-files/</fileLocation>", "");
+            reply = reply.Replace("<fileLocation>http://mis.campus.example/study-files/</fileLocation>", "");
             List<BEStudyMeterial> oStudyMeterials = new List<BEStudyMeterial>();
             // A reply holding an <error> element yields an empty list.
-            if (!ExecuteWebServiceLink.Contains("<error>"))
+            if (!reply.Contains("<error>"))
             {
                 for (int i = 0; i < 40; i++)
                 {
                     // Element names cannot start with a digit in XML, so tags such as <0> are
                     // renamed to <subject0> before parsing; only indices 0 to 39 are handled.
-                    ExecuteWebServiceLink = ExecuteWebServiceLink.Replace("<" + i + ">", "<subject" + i + ">");
-                    ExecuteWebServiceLink = ExecuteWebServiceLink.Replace("</" + i + ">", "</subject" + i + ">");
+                    reply = reply.Replace("<" + i + ">", "<subject" + i + ">");
+                    reply = reply.Replace("</" + i + ">", "</subject" + i + ">");
                 }
                 for (int i = 0; i < 40; i++)
                 {
-                    XmlNodeList xmlNodeSubjects = DBHelper.ConvertStringToNodeList(ExecuteWebServiceLink.Trim(), "subject" + i);
+                    XmlNodeList xmlNodeSubjects = DBHelper.ConvertStringToNodeList(reply.Trim(), "subject" + i);
                     // Stops at the first index that yields null, so a gap in the numbering ends
                     // the reading.
                     if (xmlNodeSubjects == null)

@@ -42,9 +42,9 @@ namespace TALVANIA.Views
 
         public List<BEStudyMeterial> GetMeterials()
         {
-            string para = "type=7&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
+            string parameters = "type=7&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
             // The file base path is dropped here; OnlinkTapped adds it back when opening a file.
-            var strMeterials = DBHelper.ExecuteWebServiceLink("materials_links", para).Replace("<fileLocation>http://mis.campus.example/study-files/</fileLocation>", "");
+            var strMeterials = DBHelper.ExecuteWebServiceLink("materials_links", parameters).Replace("<fileLocation>http://mis.campus.example/study-files/</fileLocation>", "");
             List<BEStudyMeterial> result = new List<BEStudyMeterial>();
 
             // A reply holding an <error> element gives an empty list.

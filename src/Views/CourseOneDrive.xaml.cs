@@ -40,9 +40,9 @@ namespace TALVANIA.Views
         public List<BEStudyMeterial> GetMeterials()
         {
 
-            string studyMeterials = "type=" + "8" + "&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
+            string parameters = "type=8&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
 
-            string Result = DBHelper.ExecuteWebServiceLink("materials_links", studyMeterials);
+            string Result = DBHelper.ExecuteWebServiceLink("materials_links", parameters);
 
             // Only the file name stays in each entry. OnlinkTapped adds the server path back when
             // a link is opened.

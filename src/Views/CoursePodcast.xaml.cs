@@ -44,8 +44,8 @@ namespace TALVANIA.Views
 
         public List<BEStudyMeterial> GetMeterials()
         {
-            var data = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
-            var xml = DBHelper.ExecuteWebServiceLink("materials_podcast", data);
+            var parameters = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
+            var xml = DBHelper.ExecuteWebServiceLink("materials_podcast", parameters);
             xml = xml.Replace(@"<fileLocation>http://lms-portal.example/study-files/</fileLocation>", @"");
 
             List<BEStudyMeterial> list = new List<BEStudyMeterial>();
@@ -64,14 +64,14 @@ namespace TALVANIA.Views
 
                 for (int xIndex = 0; xIndex < 40; xIndex++)
                 {
-                    XmlNodeList theList = DBHelper.ConvertStringToNodeList(xml.Trim(), "subject" + xIndex.ToString());
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(xml.Trim(), "subject" + xIndex.ToString());
 
                     // A null result ends the scan, so groups after a gap in the numbering are
                     // never read.
-                    if (theList == null)
+                    if (nodes == null)
                         break;
 
-                    foreach (XmlNode item in theList)
+                    foreach (XmlNode item in nodes)
                     {
                         BEStudyMeterial bEStudyMeterial = new BEStudyMeterial();
                         // A missing child element throws here; OnAppearing catches it and shows
@@ -95,9 +95,9 @@ namespace TALVANIA.Views
             try
             {
                 var label = sender as Label;
-                var link = label.GestureRecognizers[0];
+                var recognizer = label.GestureRecognizers[0];
                 // The parameter is bound to the row's fileName.
-                var fileName = (link as TapGestureRecognizer).CommandParameter.ToString();
+                var fileName = (recognizer as TapGestureRecognizer).CommandParameter.ToString();
                 Device.OpenUri(new Uri("http://lms-portal.example//study-files//" + fileName));
             }
             catch (Exception ex)

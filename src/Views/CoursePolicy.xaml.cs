@@ -41,39 +41,39 @@ namespace TALVANIA.Views
 
         public List<BEStudyMeterial> GetMeterials()
         {
-            string SubjectStr = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
+            string parameters = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
 
-            string xmlStr = DBHelper.ExecuteWebServiceLink("materials_course_policy", SubjectStr);
+            string xmlStr = DBHelper.ExecuteWebServiceLink("materials_course_policy", parameters);
             xmlStr = xmlStr.Replace("<fileLocation>http://mis.campus.example/study-files/</fileLocation>", "");
             List<BEStudyMeterial> lstMeterials = new List<BEStudyMeterial>();
             // A reply holding an <error> element yields an empty list rather than an exception.
             if (!xmlStr.Contains("<error>"))
             {
-                for (int l = 0; l < 40; l++)
+                for (int i = 0; i < 40; i++)
                 {
                     // Element names that are bare numbers are not valid XML, so tags <0> to <39>
                     // become <subject0> to <subject39> before parsing; higher indexes stay
                     // unparsed.
-                    xmlStr = xmlStr.Replace("<" + l.ToString() + ">", "<subject" + l.ToString() + ">");
-                    xmlStr = xmlStr.Replace("</" + l.ToString() + ">", "</subject" + l.ToString() + ">");
+                    xmlStr = xmlStr.Replace("<" + i.ToString() + ">", "<subject" + i.ToString() + ">");
+                    xmlStr = xmlStr.Replace("</" + i.ToString() + ">", "</subject" + i.ToString() + ">");
                 }
                 for (int j = 0; j < 40; j++)
                 {
-                    string strTagReplceKeyTitle = "subject" + j.ToString();
-                    XmlNodeList xnList = DBHelper.ConvertStringToNodeList(xmlStr.Trim(), strTagReplceKeyTitle);
+                    string tagName = "subject" + j.ToString();
+                    XmlNodeList nodes = DBHelper.ConvertStringToNodeList(xmlStr.Trim(), tagName);
                     // The first index with no matching nodes ends the scan, so entries must be
                     // numbered contiguously from 0.
-                    if (xnList != null)
+                    if (nodes != null)
                     {
-                        foreach (XmlNode xn in xnList)
+                        foreach (XmlNode node in nodes)
                         {
-                            BEStudyMeterial objMeterial = new BEStudyMeterial();
+                            BEStudyMeterial material = new BEStudyMeterial();
                             // Each entry needs date, title and fileName children; a missing one
                             // throws, which OnAppearing shows as an alert.
-                            objMeterial.date = xn["date"].InnerText;
-                            objMeterial.title = xn["title"].InnerText;
-                            objMeterial.fileName = xn["fileName"].InnerText;
-                            lstMeterials.Add(objMeterial);
+                            material.date = node["date"].InnerText;
+                            material.title = node["title"].InnerText;
+                            material.fileName = node["fileName"].InnerText;
+                            lstMeterials.Add(material);
                         }
                     }
                     else

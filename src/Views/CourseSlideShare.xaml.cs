@@ -42,8 +42,8 @@ namespace TALVANIA.Views
 
         public List<BEStudyMeterial> GetMeterials()
         {
-            string PARMS = "type=" + 9 + "&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "" + "&empID=" + GlobalStudent.MySubject_empID;
-            string output = DBHelper.ExecuteWebServiceLink("materials_links",PARMS);
+            string parameters = "type=9&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
+            string output = DBHelper.ExecuteWebServiceLink("materials_links",parameters);
             // Removes the base folder element; OnlinkTapped adds that folder back in front of the
             // file name.
             output = output.Replace("<fileLocation>http://mis.university.example/study-files/</fileLocation>", "");
@@ -74,7 +74,7 @@ namespace TALVANIA.Views
 
                     foreach (XmlNode node in nodes)
                     {
-                        var reg = new BEStudyMeterial()
+                        var material = new BEStudyMeterial()
                         {
                             date = node["date"].InnerText,
                             title = node["title"].InnerText,
@@ -82,7 +82,7 @@ namespace TALVANIA.Views
                         };
 
 
-                        list.Add(reg);
+                        list.Add(material);
                     }
 
                 }
@@ -96,9 +96,9 @@ namespace TALVANIA.Views
         {
             try
             {
-                Label lab = (Label)sender;
+                Label label = (Label)sender;
                 // The first recognizer's CommandParameter is bound to fileName in the XAML.
-                string fileName = (lab.GestureRecognizers[0] as TapGestureRecognizer).CommandParameter.ToString();
+                string fileName = (label.GestureRecognizers[0] as TapGestureRecognizer).CommandParameter.ToString();
                 Device.OpenUri(new Uri("http://mis.university.example//study-files//" + fileName));
             }
             catch (Exception ex)

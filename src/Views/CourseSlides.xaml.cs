@@ -38,28 +38,28 @@ namespace TALVANIA.Views
         }
         public List<BEStudyMeterial> GetMeterials()
         {
-            string data = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
+            string parameters = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID + "&empID=" + GlobalStudent.MySubject_empID;
 
             // The fileLocation element is removed before parsing. OnlinkTapped adds the same base
             // address back when opening a file.
-            string meterialsRequestString = DBHelper.ExecuteWebServiceLink("materials_slides", data).Replace("<fileLocation>http://portal.example/study-files/</fileLocation>", "");
+            string reply = DBHelper.ExecuteWebServiceLink("materials_slides", parameters).Replace("<fileLocation>http://portal.example/study-files/</fileLocation>", "");
             var meterials = new List<BEStudyMeterial>();
             // A reply holding an <error> element yields an empty list.
-            if (!meterialsRequestString.Contains("<error>"))
+            if (!reply.Contains("<error>"))
             {
                 for (int i = 0; i < 40; i++)
                 {
                     // The service names entries by bare numbers such as <0>, which are not valid
                     // XML element names, so they are renamed to subject0 through subject39 before
                     // parsing. Entries numbered 40 or higher are never read.
-                    meterialsRequestString = meterialsRequestString.Replace("<" + i.ToString() + ">", "<subject" + i.ToString() + ">");
-                    meterialsRequestString = meterialsRequestString.Replace("</" + i.ToString() + ">", "</subject" + i.ToString() + ">");
+                    reply = reply.Replace("<" + i.ToString() + ">", "<subject" + i.ToString() + ">");
+                    reply = reply.Replace("</" + i.ToString() + ">", "</subject" + i.ToString() + ">");
                 }
 
 
                 for (int i = 0; i < 40; i++)
                 {
-                    var meterialsAsXmlNodeList = DBHelper.ConvertStringToNodeList(meterialsRequestString.Trim(), "subject" + i.ToString());
+                    var meterialsAsXmlNodeList = DBHelper.ConvertStringToNodeList(reply.Trim(), "subject" + i.ToString());
 
                     // A null result ends the scan, so any entries after the first missing index
                     // are skipped.
@@ -69,11 +69,11 @@ namespace TALVANIA.Views
                     }
                     foreach (XmlNode xnode in meterialsAsXmlNodeList)
                     {
-                        var temp = new BEStudyMeterial();
-                        temp.date = xnode["date"].InnerText;
-                        temp.title = xnode["title"].InnerText;
-                        temp.fileName = xnode["fileName"].InnerText;
-                        meterials.Add(temp);
+                        var material = new BEStudyMeterial();
+                        material.date = xnode["date"].InnerText;
+                        material.title = xnode["title"].InnerText;
+                        material.fileName = xnode["fileName"].InnerText;
+                        meterials.Add(material);
                     }
                 }
             }
@@ -86,8 +86,8 @@ namespace TALVANIA.Views
             {
                 var label = (Label)sender;
                 // CommandParameter is bound to fileName in the XAML.
-                string linkAdress = ((TapGestureRecognizer)label.GestureRecognizers[0]).CommandParameter.ToString();
-                Device.OpenUri(new Uri("http://portal.example//study-files//" + linkAdress));
+                string fileName = ((TapGestureRecognizer)label.GestureRecognizers[0]).CommandParameter.ToString();
+                Device.OpenUri(new Uri("http://portal.example//study-files//" + fileName));
             }
             catch (Exception ex)
             {

@@ -38,10 +38,10 @@ namespace TALVANIA.Views
 
 		public List<BEStudyMeterial> GetMeterials()
 		{
-			string OperationParam = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
-			string Data = DBHelper.ExecuteWebServiceLink("materials_videos", OperationParam);
+			string parameters = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
+			string Data = DBHelper.ExecuteWebServiceLink("materials_videos", parameters);
 			Data = Data.Replace("<fileLocation>http://lms.example/study-files/</fileLocation>", "");
-			List<BEStudyMeterial> thislist = new List<BEStudyMeterial>();
+			List<BEStudyMeterial> materials = new List<BEStudyMeterial>();
 			// A reply holding an <error> element gives an empty list.
 			if (Data.Contains("<error>") == false)
 			{
@@ -54,23 +54,23 @@ namespace TALVANIA.Views
 				}
 				for (int a = 0; a < 40; a++)
 				{
-					XmlNodeList MyNodeSubject = DBHelper.ConvertStringToNodeList(Data.Trim(), "subject" + a.ToString());
+					XmlNodeList nodes = DBHelper.ConvertStringToNodeList(Data.Trim(), "subject" + a.ToString());
 					// Scanning stops at the first index the helper returns null for, so later
 					// items after a gap are skipped.
-					if (MyNodeSubject == null)
+					if (nodes == null)
 						break;
-					foreach (XmlNode sub in MyNodeSubject)
+					foreach (XmlNode node in nodes)
 					{
-						BEStudyMeterial obj = new BEStudyMeterial();
-						obj.date = sub["date"].InnerText;
-						obj.title = sub["title"].InnerText;
-						obj.fileName = sub["fileName"].InnerText;
-						thislist.Add(obj);
+						BEStudyMeterial material = new BEStudyMeterial();
+						material.date = node["date"].InnerText;
+						material.title = node["title"].InnerText;
+						material.fileName = node["fileName"].InnerText;
+						materials.Add(material);
 					}//end foreach
 
 				}//end...for
 			}
-			return thislist;
+			return materials;
 		}
 
 		[System.Obsolete]

@@ -36,10 +36,10 @@ namespace TALVANIA.Views
         }
         public List<BEStudyMeterial> GetMeterials()
         {
-            string QueryString = "type=5" + "&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
-            string responseString = DBHelper.ExecuteWebServiceLink("materials_links", QueryString);
+            string parameters = "type=5&classID=" + GlobalStudent.MySubject_classID + "&subjectID=" + GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
+            string responseString = DBHelper.ExecuteWebServiceLink("materials_links", parameters);
             responseString = responseString.Replace("<fileLocation>http://mis.school.example/study-files/</fileLocation>", "");
-            List<BEStudyMeterial> retValue = new List<BEStudyMeterial>();
+            List<BEStudyMeterial> materials = new List<BEStudyMeterial>();
             // A reply holding an <error> element gives an empty list.
             if (!responseString.Contains("<error>"))
             {
@@ -62,17 +62,17 @@ namespace TALVANIA.Views
                     }
                     foreach (XmlNode xmlNode in nodes)
                     {
-                        BEStudyMeterial obj = new BEStudyMeterial();
+                        BEStudyMeterial material = new BEStudyMeterial();
                         // A missing date, title or URL element throws, and OnAppearing shows that
                         // as an alert.
-                        obj.date = xmlNode["date"].InnerText;
-                        obj.title = xmlNode["title"].InnerText;
-                        obj.fileName = xmlNode["URL"].InnerText; // youtube link....
-                        retValue.Add(obj);
+                        material.date = xmlNode["date"].InnerText;
+                        material.title = xmlNode["title"].InnerText;
+                        material.fileName = xmlNode["URL"].InnerText; // youtube link....
+                        materials.Add(material);
                     }
                 }
             }
-            return retValue;
+            return materials;
         }
         [Obsolete]
         async private void OnlinkTapped(object sender, EventArgs e)

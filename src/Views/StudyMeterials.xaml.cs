@@ -40,34 +40,34 @@ namespace TALVANIA.Views
 
         public List<BEStudyMeterial> GetMeterials()
         {
-            string data = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" +
+            string parameters = "classID=" + GlobalStudent.MySubject_classID + "&subjectID=" +
                           GlobalStudent.MySubject_subjectID.ToString() + "&empID=" + GlobalStudent.MySubject_empID;
 
 
-            string x = DBHelper.ExecuteWebServiceLink("materials_study", data);
+            string reply = DBHelper.ExecuteWebServiceLink("materials_study", parameters);
 
-            x = x.Replace("<fileLocation>http://mis.university.example/study-files/</fileLocation>", "");
+            reply = reply.Replace("<fileLocation>http://mis.university.example/study-files/</fileLocation>", "");
 
-            List<BEStudyMeterial> li = new List<BEStudyMeterial>();
+            List<BEStudyMeterial> materials = new List<BEStudyMeterial>();
             // A reply holding an <error> element gives an empty list.
-            if (!x.Contains("<error>"))
+            if (!reply.Contains("<error>"))
             {
                 // Only indices 0 to 39 are renamed; items numbered 40 or higher keep numeric tags.
                 for (int i = 0; i < 40; i++)
                 {
-                    string nodeName = "subject" + i.ToString();
+                    string tagName = "subject" + i.ToString();
 
                     // XML element names cannot begin with a digit, so numbered tags such as <3>
                     // become <subject3> before parsing.
-                    x = x.Replace("<" + i.ToString() + ">", "<" + nodeName + ">");
-                    x = x.Replace("</" + i.ToString() + ">", "</" + nodeName + ">");
+                    reply = reply.Replace("<" + i.ToString() + ">", "<" + tagName + ">");
+                    reply = reply.Replace("</" + i.ToString() + ">", "</" + tagName + ">");
                 }
 
 
 
                 for (int i = 0; i < 40; i++)
                 {
-                    XmlNodeList list = DBHelper.ConvertStringToNodeList(x.Trim(), "subject" + i.ToString());
+                    XmlNodeList list = DBHelper.ConvertStringToNodeList(reply.Trim(), "subject" + i.ToString());
                     // Reading stops at the first index that yields no node list, so numbering must
                     // run without gaps.
                     if (list == null)
@@ -75,19 +75,19 @@ namespace TALVANIA.Views
 
                     foreach (XmlNode node in list)
                     {
-                        BEStudyMeterial stu = new BEStudyMeterial();
+                        BEStudyMeterial material = new BEStudyMeterial();
                         // Each item needs date, title and fileName children; a missing one throws,
                         // and OnAppearing shows it in an alert.
-                        stu.date = node["date"].InnerText;
-                        stu.title = node["title"].InnerText;
-                        stu.fileName = node["fileName"].InnerText;
-                        li.Add(stu);
+                        material.date = node["date"].InnerText;
+                        material.title = node["title"].InnerText;
+                        material.fileName = node["fileName"].InnerText;
+                        materials.Add(material);
                     }
                 }
 
             }
 
-            return li;
+            return materials;
         }
 
 
@@ -99,10 +99,10 @@ namespace TALVANIA.Views
             {
 
 
-                Label ab = (Label)sender;
+                Label label = (Label)sender;
                 // CommandParameter holds the item's fileName, bound on the label's first
                 // recognizer.
-                string fileName = ((TapGestureRecognizer)ab.GestureRecognizers[0]).CommandParameter.ToString();
+                string fileName = ((TapGestureRecognizer)label.GestureRecognizers[0]).CommandParameter.ToString();
 
 
                 string link = "http://mis.university.example//study-files//" + fileName;
